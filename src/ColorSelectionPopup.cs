@@ -179,7 +179,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 
         private void listBox1_DrawItem(object sender, DrawItemEventArgs e)
         {
-            Graphics g = e.Graphics;
+            System.Drawing.Graphics g = e.Graphics;
             int height = e.Bounds.Bottom - e.Bounds.Top;
             SolidBrush bgbrush = new SolidBrush((sender as ListBox).BackColor);
             g.FillRectangle(bgbrush, e.Bounds);
@@ -272,7 +272,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 
         private void listBox2_DrawItem(object sender, DrawItemEventArgs e)
         {
-            Graphics g = e.Graphics;
+            System.Drawing.Graphics g = e.Graphics;
             int height = e.Bounds.Bottom - e.Bounds.Top;
             SolidBrush bgbrush = new SolidBrush((sender as ListBox).BackColor);
             g.FillRectangle(bgbrush, e.Bounds);

@@ -1810,7 +1810,7 @@ namespace Welvanix.DisplayLink.UI.Editor
       dockPaneStripToolWindowGradient1.InactiveTabGradient = tabGradient7;
       dockPaneStripSkin1.ToolWindowGradient = dockPaneStripToolWindowGradient1;
       dockPanelSkin1.DockPaneStripSkin = dockPaneStripSkin1;
-      dockPanel1.Skin = dockPanelSkin1;
+      dockPanel1.Theme = new PlainTheme(dockPanelSkin1);
       dockPanel1.TabIndex = 4;
       dockPanel1.ActiveDocumentChanged += dockPanel1_ActiveDocumentChanged;
       // 

@@ -341,13 +341,16 @@ namespace Welvanix.DisplayLink.UI.Editor
 		/// <param name="height">Height of the template</param>
 		public Form_Template(int width, int height)
         {
+            tplWidth = width;
+            tplHeight = height;
+            tpl = new Template(tplWidth, tplHeight);
+
+            // The template is made before the controls: under Mono the form is auto-scaled at the
+            // end of InitializeComponent, and the Resize that follows re-applies the zoom to it.
             InitializeComponent();
 
             pictureBox1.AllowDrop = true;
 
-            tplWidth = width;
-            tplHeight = height;
-            tpl = new Template(tplWidth, tplHeight);
             tpl.Background = System.Drawing.Color.Black;
             tpl.EditMode = true;
             isNewTemplate = true;
@@ -1875,7 +1878,7 @@ namespace Welvanix.DisplayLink.UI.Editor
             // After a cut, the first paste lands at the original position and later pastes step by
             // 5. After a copy, the first paste starts 5 pixels down and to the right.
             pasteOffset = 0;
-            Clipboard.SetDataObject(this.focusedItems, true);
+            Clipboard.SetDataObject(new DataObject(this.focusedItems), true);
             // The clipboard receives every selected item, but only unlocked ones are removed from
             // the template.
             foreach (TemplateItem item in focusedItems)
@@ -1889,7 +1892,7 @@ namespace Welvanix.DisplayLink.UI.Editor
         public void CopyItems()
         {
             pasteOffset = 5;
-            Clipboard.SetDataObject(this.focusedItems, true);
+            Clipboard.SetDataObject(new DataObject(this.focusedItems), true);
         }
 
         public void PasteItems()
