@@ -191,9 +191,6 @@ namespace Welvanix.DisplayLink.UI.Editor
       fillMruList();
       toolStripPanel1.Controls.Remove(toolStrip2);
       toolStripPanel1.Controls.Add(toolStrip2);
-      toolStrip1.Dock = DockStyle.Left;
-      toolStrip2.Dock = DockStyle.Left;
-      groupFunctionsToolStrip.Dock = DockStyle.Left;
       toolStrip1.Location = new Point(3, 0);
     }
 

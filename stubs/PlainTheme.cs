@@ -183,7 +183,7 @@ namespace WeifenLuo.WinFormsUI.Docking
 
 		/// <summary>
 		/// Strip of auto-hidden windows. The editor hides none, and under Mono the strip would
-		/// cover the whole panel, so it is never shown.
+		/// cover the whole panel, so it takes no room.
 		/// </summary>
 		private class PlainAutoHideStrip : AutoHideStripBase
 		{
@@ -206,9 +206,9 @@ namespace WeifenLuo.WinFormsUI.Docking
 				return Rectangle.Empty;
 			}
 
-			protected override void SetVisibleCore(bool value)
+			protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
 			{
-				base.SetVisibleCore(false);
+				base.SetBoundsCore(0, 0, 0, 0, specified);
 			}
 		}
 
