@@ -92,7 +92,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 			this.MinimizeBox = false;
 			this.Name = "Form_LinkDialog";
 			this.ShowInTaskbar = false;
-			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "Newer Template Editor Needed";
 			this.ResumeLayout(false);
 			this.PerformLayout();

@@ -69,7 +69,7 @@ namespace Welvanix.DisplayLink.CentralCore
 		{
 			Config = new DisplayLinkConfig(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TemplateEditor", "Settings.txt"));
 			ActiveGraphicsOutputs = new List<GraphicsOutputModule>();
-			AvailableItems = LoadAvailableItems(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AvailableItems.txt"));
+			AvailableItems = LoadAvailableItems(Path.Combine(Path.GetDirectoryName(typeof(DisplayLinkCore).Assembly.Location), "AvailableItems.txt"));
 			InitializeOutputModules();
 		}
 

@@ -224,7 +224,7 @@ namespace Welvanix.DisplayLink.MainCommon.Forms
 			this.MinimizeBox = false;
 			this.Name = "LicenseActivationForm";
 			this.ShowInTaskbar = false;
-			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "Licence Activation";
 			this.ResumeLayout(false);
 			this.PerformLayout();

@@ -99,7 +99,7 @@ namespace Welvanix.DisplayLink.MainCommon.Forms
 			this.MinimizeBox = false;
 			this.Name = "TextEntryDialog";
 			this.ShowInTaskbar = false;
-			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.ResumeLayout(false);
 			this.PerformLayout();
 		}
