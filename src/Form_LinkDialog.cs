@@ -64,7 +64,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 			this.downloadLinkLabel.AutoSize = true;
 			this.downloadLinkLabel.Location = new System.Drawing.Point(12, 62);
 			this.downloadLinkLabel.Name = "downloadLinkLabel";
-			this.downloadLinkLabel.TabIndex = 1;
+			this.downloadLinkLabel.TabIndex = 2;
 			this.downloadLinkLabel.TabStop = true;
 			this.downloadLinkLabel.Text = "lanvitia.com/dlplus";
 			this.downloadLinkLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.downloadLinkLabel_LinkClicked);
@@ -75,7 +75,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 			this.okButton.Location = new System.Drawing.Point(297, 92);
 			this.okButton.Name = "okButton";
 			this.okButton.Size = new System.Drawing.Size(75, 23);
-			this.okButton.TabIndex = 2;
+			this.okButton.TabIndex = 1;
 			this.okButton.Text = "OK";
 			// 
 			// Form_LinkDialog

@@ -93,6 +93,17 @@ namespace WeifenLuo.WinFormsUI.Docking
 			{
 			}
 
+			/// <summary>
+			/// Redraws the tabs when the pane's contents or its active content change. Under Mono the
+			/// panel has no focus hook, so the active document is worked out again here.
+			/// </summary>
+			protected override void OnRefreshChanges()
+			{
+				Invalidate();
+				DockPane.DockPanel.SuspendLayout(true);
+				DockPane.DockPanel.ResumeLayout(true, true);
+			}
+
 			protected override int HitTest(Point point)
 			{
 				for (int i = 0; i < Tabs.Count; i++)
