@@ -363,6 +363,10 @@ namespace Welvanix.DisplayLink.UI.Editor
 				this.inner = inner;
 			}
 
+			// Mono's grid files each property under the grid item named like its category, and
+			// takes a property of that name (Text, in the Text category) for it, so the whole
+			// category vanished; a trailing space keeps the two apart and looks the same.
+			public override string DisplayName => inner.DisplayName == inner.Category ? inner.DisplayName + " " : inner.DisplayName;
 			public override Type ComponentType => inner.ComponentType;
 			public override bool IsReadOnly => inner.IsReadOnly;
 			public override Type PropertyType => inner.PropertyType;

@@ -1,4 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
+using Welvanix.DisplayLink.CentralCore;
+using Welvanix.DisplayLink.Graphics.Templates;
 using Welvanix.DisplayLink.UI.Editor;
 using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
@@ -7,6 +12,26 @@ namespace TemplateEditor.Tests
 {
 	public class EditorTests
 	{
+		private static Form_Template Current(Form_Editor editor)
+		{
+			return Ui.Field<Form_Template>(editor, "currentDocument");
+		}
+
+		private static void AddStaticText(Form_Template template)
+		{
+			var item = DisplayLinkCore.GetDisplayLinkCore().AvailableItems["Core Items"]["CORE_ST"];
+			template.AddItemsFromClickOrDrag(new ToolboxType(item, "Core Items", "CORE_ST"), new System.Drawing.Point(20, 20));
+		}
+
+		private static void CloseAll(Form_Editor editor)
+		{
+			foreach (Form_Template template in Ui.Field<DockPanel>(editor, "dockPanel1").Documents.ToArray())
+			{
+				template.ForceClose();
+			}
+			editor.Close();
+		}
+
 		[Fact]
 		public void StartShowsItemsAndPropertiesWindows()
 		{
@@ -17,6 +42,74 @@ namespace TemplateEditor.Tests
 				Assert.Contains(dockPanel.Contents, c => c is Form_Toolbox && ((Form_Toolbox)c).Visible);
 				Assert.Contains(dockPanel.Contents, c => c is Form_Properties && ((Form_Properties)c).Visible);
 				editor.Close();
+			});
+		}
+
+		[Fact]
+		public void CreatingSwitchingAndClosingTemplatesMoveTheCurrentDocument()
+		{
+			Ui.Run(() =>
+			{
+				Form_Editor editor = Ui.StartEditor();
+				editor.NewTemplate();
+				Form_Template first = Current(editor);
+				editor.NewTemplate();
+				Form_Template second = Current(editor);
+				Assert.NotNull(first);
+				Assert.NotSame(first, second);
+
+				// A click on the first tab makes it the pane's active content.
+				first.DockHandler.Pane.ActiveContent = first;
+				Ui.Pump();
+				Assert.Same(first, Current(editor));
+
+				// The zoom buttons act on the template that is shown.
+				int secondZoom = second.ZoomFactor;
+				first.ZoomFactor = 2;
+				Ui.Call(editor, "zoomInToolStripButton_Click", null, EventArgs.Empty);
+				Assert.Equal(3, first.ZoomFactor);
+				Assert.Equal(secondZoom, second.ZoomFactor);
+
+				first.ForceClose();
+				Ui.Pump();
+				Assert.Same(second, Current(editor));
+				second.ForceClose();
+				Ui.Pump();
+				Assert.Null(Current(editor));
+				editor.Close();
+			});
+		}
+
+		[Fact]
+		public void CutCopyAndPasteWorkWithinAndBetweenTemplates()
+		{
+			Ui.Run(() =>
+			{
+				Form_Editor editor = Ui.StartEditor();
+				editor.NewTemplate();
+				Form_Template source = Current(editor);
+				AddStaticText(source);
+				List<TemplateItem> sourceItems = Ui.Field<Template>(source, "tpl").Items;
+				int left = sourceItems[0].Left;
+
+				Ui.Call(editor, "copyToolStripButton_Click", null, EventArgs.Empty);
+				Ui.Call(editor, "pasteToolStripButton_Click", null, EventArgs.Empty);
+				Assert.Equal(2, sourceItems.Count);
+				Assert.Equal(left + 5, sourceItems[1].Left);
+				Assert.NotSame(sourceItems[0], sourceItems[1]);
+
+				// Cut removes the selected (pasted) item; its first paste lands where it was.
+				Ui.Call(editor, "cutToolStripButton_Click", null, EventArgs.Empty);
+				Assert.Single(sourceItems);
+
+				editor.NewTemplate();
+				Form_Template target = Current(editor);
+				Ui.Call(editor, "pasteToolStripButton_Click", null, EventArgs.Empty);
+				List<TemplateItem> targetItems = Ui.Field<Template>(target, "tpl").Items;
+				Assert.Single(targetItems);
+				Assert.IsType<TextTemplateItem>(targetItems[0]);
+				Assert.Equal(left + 5, targetItems[0].Left);
+				CloseAll(editor);
 			});
 		}
 	}

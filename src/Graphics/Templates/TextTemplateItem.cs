@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
 using Welvanix.DisplayLink.Interfaces.DataRouter;
 
 namespace Welvanix.DisplayLink.Graphics.Templates
@@ -210,10 +212,10 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 		}
 
 		/// <summary>
-		/// Measures text without wrapping (new lines still start lines). The height is the
-		/// font's ascent plus descent, plus the line spacing for every further line, so a one
-		/// line text is as high as its font size. Empty text measures as a space, so the item
-		/// stays visible.
+		/// Measures text without wrapping (new lines still start lines) as <see cref="DrawText"/>
+		/// draws it, so an item sized to its text holds it. The height is the font's ascent plus
+		/// descent, plus the line spacing for every further line, so a one line text is as high
+		/// as its font size. Empty text measures as a space, so the item stays visible.
 		/// </summary>
 		/// <param name="g">Graphics to measure with.</param>
 		/// <param name="text">Text to measure.</param>
@@ -221,27 +223,58 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 		/// <param name="outline">Indicates an outline adds one pixel on every side.</param>
 		internal static Size MeasureText(System.Drawing.Graphics g, string text, Font font, bool outline)
 		{
-			string measured = string.IsNullOrEmpty(text) ? " " : text;
-			float width;
-			using (StringFormat format = CreateFormat(ContentAlignment.TopLeft))
-			{
-				width = g.MeasureString(measured, font, PointF.Empty, format).Width;
-			}
+			Rectangle bounds = TextBounds(g, string.IsNullOrEmpty(text) ? " " : text, font);
+			int extra = outline ? 2 : 0;
+			return new Size(bounds.Width + extra, bounds.Height + extra);
+		}
 
+		/// <summary>
+		/// Box of text drawn at the origin: across both its advance width and the columns its
+		/// glyphs cover (found by drawing it, since under Mono the glyphs reach past the width
+		/// MeasureString gives), and as high as <see cref="MeasureText"/> says.
+		/// </summary>
+		private static Rectangle TextBounds(System.Drawing.Graphics g, string text, Font font)
+		{
 			FontFamily family = font.FontFamily;
 			float pixelsPerUnit = font.Size / family.GetEmHeight(font.Style);
 			float cellHeight = (family.GetCellAscent(font.Style) + family.GetCellDescent(font.Style)) * pixelsPerUnit;
 			float lineSpacing = family.GetLineSpacing(font.Style) * pixelsPerUnit;
-			int lines = measured.Split('\n').Length;
+			int height = (int)Math.Round(cellHeight + (text.Split('\n').Length - 1) * lineSpacing);
 
-			int extra = outline ? 2 : 0;
-			return new Size((int)Math.Ceiling(width) + extra, (int)Math.Round(cellHeight + (lines - 1) * lineSpacing) + extra);
+			using (StringFormat format = CreateFormat())
+			{
+				int left = 0;
+				int right = (int)Math.Ceiling(g.MeasureString(text, font, PointF.Empty, format).Width);
+				int margin = (int)Math.Ceiling(font.Size);
+				using (Bitmap scratch = new Bitmap(right + 2 * margin, height + 2 * margin))
+				{
+					using (System.Drawing.Graphics scratchGraphics = System.Drawing.Graphics.FromImage(scratch))
+					{
+						scratchGraphics.TextRenderingHint = g.TextRenderingHint;
+						scratchGraphics.DrawString(text, font, Brushes.Black, margin, margin, format);
+					}
+					BitmapData data = scratch.LockBits(new Rectangle(Point.Empty, scratch.Size), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+					int[] pixels = new int[scratch.Width * scratch.Height];
+					Marshal.Copy(data.Scan0, pixels, 0, pixels.Length);
+					scratch.UnlockBits(data);
+					for (int i = 0; i < pixels.Length; i++)
+					{
+						if ((pixels[i] & unchecked((int)0xFF000000)) != 0)
+						{
+							left = Math.Min(left, i % scratch.Width - margin);
+							right = Math.Max(right, i % scratch.Width - margin + 1);
+						}
+					}
+				}
+				return new Rectangle(left, 0, right - left, height);
+			}
 		}
 
 		/// <summary>
-		/// Fills a box with the background colour and draws text in it, clipped to the box. A
-		/// visible outline colour draws the text shifted by one pixel in every direction first,
-		/// and the text then sits one pixel inside the box.
+		/// Fills a box with the background colour and draws text in it, clipped to the box. The
+		/// text is placed by the box <see cref="MeasureText"/> gives it (lines of a longer text
+		/// start at the same left edge). A visible outline colour draws the text shifted by one
+		/// pixel in every direction first, and the text then sits one pixel inside the box.
 		/// </summary>
 		internal static void DrawText(System.Drawing.Graphics g, Rectangle box, string text, Font font, ContentAlignment alignment, Color fontColor, Color backgroundColor, Color outlineColor)
 		{
@@ -254,15 +287,24 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 				return;
 			}
 
-			RectangleF layout = box;
+			Rectangle layout = box;
 			bool outline = outlineColor.A != 0;
 			if (outline)
 			{
 				layout.Inflate(-1, -1);
 			}
+			Rectangle bounds = TextBounds(g, text, font);
+			int x = layout.Left - bounds.Left;
+			int y = layout.Top;
+			const ContentAlignment center = ContentAlignment.TopCenter | ContentAlignment.MiddleCenter | ContentAlignment.BottomCenter;
+			const ContentAlignment right = ContentAlignment.TopRight | ContentAlignment.MiddleRight | ContentAlignment.BottomRight;
+			const ContentAlignment middle = ContentAlignment.MiddleLeft | ContentAlignment.MiddleCenter | ContentAlignment.MiddleRight;
+			const ContentAlignment bottom = ContentAlignment.BottomLeft | ContentAlignment.BottomCenter | ContentAlignment.BottomRight;
+			x += (alignment & center) != 0 ? (layout.Width - bounds.Width) / 2 : (alignment & right) != 0 ? layout.Width - bounds.Width : 0;
+			y += (alignment & middle) != 0 ? (layout.Height - bounds.Height) / 2 : (alignment & bottom) != 0 ? layout.Height - bounds.Height : 0;
 
 			g.SetClip(box);
-			using (StringFormat format = CreateFormat(alignment))
+			using (StringFormat format = CreateFormat())
 			{
 				if (outline)
 				{
@@ -274,9 +316,7 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 							{
 								if (dx != 0 || dy != 0)
 								{
-									RectangleF shifted = layout;
-									shifted.Offset(dx, dy);
-									g.DrawString(text, font, outlineBrush, shifted, format);
+									g.DrawString(text, font, outlineBrush, x + dx, y + dy, format);
 								}
 							}
 						}
@@ -284,53 +324,20 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 				}
 				using (SolidBrush textBrush = new SolidBrush(fontColor))
 				{
-					g.DrawString(text, font, textBrush, layout, format);
+					g.DrawString(text, font, textBrush, x, y, format);
 				}
 			}
 			g.ResetClip();
 		}
 
 		/// <summary>
-		/// String format for measuring and drawing: tight (typographic) and on one line, placed
-		/// by the given alignment.
+		/// String format for measuring and drawing: tight (typographic), on one line and from the
+		/// top-left.
 		/// </summary>
-		private static StringFormat CreateFormat(ContentAlignment alignment)
+		private static StringFormat CreateFormat()
 		{
 			StringFormat format = (StringFormat)StringFormat.GenericTypographic.Clone();
 			format.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces | StringFormatFlags.NoWrap;
-
-			switch (alignment)
-			{
-				case ContentAlignment.TopCenter:
-				case ContentAlignment.MiddleCenter:
-				case ContentAlignment.BottomCenter:
-					format.Alignment = StringAlignment.Center;
-					break;
-				case ContentAlignment.TopRight:
-				case ContentAlignment.MiddleRight:
-				case ContentAlignment.BottomRight:
-					format.Alignment = StringAlignment.Far;
-					break;
-				default:
-					format.Alignment = StringAlignment.Near;
-					break;
-			}
-			switch (alignment)
-			{
-				case ContentAlignment.MiddleLeft:
-				case ContentAlignment.MiddleCenter:
-				case ContentAlignment.MiddleRight:
-					format.LineAlignment = StringAlignment.Center;
-					break;
-				case ContentAlignment.BottomLeft:
-				case ContentAlignment.BottomCenter:
-				case ContentAlignment.BottomRight:
-					format.LineAlignment = StringAlignment.Far;
-					break;
-				default:
-					format.LineAlignment = StringAlignment.Near;
-					break;
-			}
 			return format;
 		}
 	}
