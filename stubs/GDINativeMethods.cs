@@ -6,6 +6,9 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.Drawing.Text;
+using System.Runtime.InteropServices;
 
 namespace Welvanix.DisplayLink.Graphics.Templates
 {
@@ -168,13 +171,13 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 			using (StringFormat stringFormat = (StringFormat)StringFormat.GenericTypographic.Clone())
 			{
 				stringFormat.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces | StringFormatFlags.NoWrap;
-				float width = measured.Length == 0 ? 0 : g.MeasureString(measured, font, PointF.Empty, stringFormat).Width;
 				// The height is the font height for the first line plus the line spacing for
 				// every further line.
 				FontFamily family = font.FontFamily;
 				float lineSpacing = family.GetLineSpacing(font.Style) * font.Size / family.GetEmHeight(font.Style);
 				int lines = measured.Split('\n').Length;
-				size = new Size((int)Math.Ceiling(width), (int)Math.Round(spec.Height + (lines - 1) * lineSpacing));
+				int height = (int)Math.Round(spec.Height + (lines - 1) * lineSpacing);
+				size = new Size(measured.Length == 0 ? 0 : TextWidth(g, measured, font, stringFormat, height), height);
 			}
 
 			if ((format & DT_CALCRECT) != 0)
@@ -183,6 +186,39 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 				rect.bottom = rect.top + size.Height;
 			}
 			return size.Height;
+		}
+
+		/// <summary>
+		/// Width of text as templates draw it: across both its advance width and the columns its
+		/// glyphs cover when drawn (under Mono the glyphs reach past the width MeasureString
+		/// gives), the way the template items measure text sized to it.
+		/// </summary>
+		private static int TextWidth(System.Drawing.Graphics g, string text, Font font, StringFormat format, int height)
+		{
+			int left = 0;
+			int right = (int)Math.Ceiling(g.MeasureString(text, font, PointF.Empty, format).Width);
+			int margin = (int)Math.Ceiling(font.Size);
+			using (Bitmap scratch = new Bitmap(right + 2 * margin, height + 2 * margin))
+			{
+				using (System.Drawing.Graphics scratchGraphics = System.Drawing.Graphics.FromImage(scratch))
+				{
+					scratchGraphics.TextRenderingHint = TextRenderingHint.SingleBitPerPixelGridFit;
+					scratchGraphics.DrawString(text, font, Brushes.Black, margin, margin, format);
+				}
+				BitmapData data = scratch.LockBits(new Rectangle(Point.Empty, scratch.Size), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+				int[] pixels = new int[scratch.Width * scratch.Height];
+				Marshal.Copy(data.Scan0, pixels, 0, pixels.Length);
+				scratch.UnlockBits(data);
+				for (int i = 0; i < pixels.Length; i++)
+				{
+					if ((pixels[i] & unchecked((int)0xFF000000)) != 0)
+					{
+						left = Math.Min(left, i % scratch.Width - margin);
+						right = Math.Max(right, i % scratch.Width - margin + 1);
+					}
+				}
+			}
+			return right - left;
 		}
 
 		/// <summary>
