@@ -1377,8 +1377,9 @@ namespace Welvanix.DisplayLink.UI.Editor
         internal void Form1_KeyDown(object sender, KeyEventArgs e)
         {
 			// While the properties window is the active content, keys other than Alt combinations
-			// are left to that window.
-			if (e.Modifiers != Keys.Alt && this.DockPanel.ActiveContent is Form_Properties)
+			// are left to that window. Under Mono the dock panel tracks no active content, so the
+			// focus tells.
+			if (e.Modifiers != Keys.Alt && (this.DockPanel.ActiveContent is Form_Properties || (propWindow != null && propWindow.ContainsFocus)))
 			{
 				//case templates are focused but properties is front, for example
 				return;
@@ -1477,8 +1478,10 @@ namespace Welvanix.DisplayLink.UI.Editor
 		private void pictureBox1_MouseDown(object sender, MouseEventArgs e)
         {
             // The form is activated first so this template becomes the active document before the
-            // click is handled.
+            // click is handled. Under Mono the dock panel does not give it the focus, so it is taken
+            // here.
             base.Activate();
+            Focus();
             if (e.Button == MouseButtons.Left)
             {
                 // In click-and-place mode, the click places the toolbox item and does nothing

@@ -112,5 +112,38 @@ namespace TemplateEditor.Tests
 				CloseAll(editor);
 			});
 		}
+
+		[Fact]
+		public void KeysTypedInThePropertiesWindowLeaveTheItemsAloneUntilTheTemplateIsClicked()
+		{
+			Ui.Run(() =>
+			{
+				Form_Editor editor = Ui.StartEditor();
+				editor.NewTemplate();
+				Form_Template template = Current(editor);
+				// A new static text puts the caret in the Properties window's text box.
+				AddStaticText(template);
+				var rectangle = DisplayLinkCore.GetDisplayLinkCore().AvailableItems["Core Items"]["CORE_SH_R"];
+				template.AddItemsFromClickOrDrag(new ToolboxType(rectangle, "Core Items", "CORE_SH_R"), new System.Drawing.Point(300, 150));
+				Ui.Pump();
+				List<TemplateItem> items = Ui.Field<Template>(template, "tpl").Items;
+				TemplateItem shape = items[1];
+				int left = shape.Left;
+
+				Ui.Call(editor, "Form_Editor_KeyDown", editor, new KeyEventArgs(Keys.Right));
+				Ui.Call(editor, "Form_Editor_KeyDown", editor, new KeyEventArgs(Keys.Delete));
+				Assert.Equal(2, items.Count);
+				Assert.Equal(left, shape.Left);
+
+				PictureBox picture = Ui.Field<PictureBox>(template, "pictureBox1");
+				int zoom = template.ZoomFactor;
+				var click = new MouseEventArgs(MouseButtons.Left, 1, (shape.Left + 3) * zoom, (shape.Top + 3) * zoom, 0);
+				Ui.Call(template, "pictureBox1_MouseDown", picture, click);
+				Ui.Call(template, "pictureBox1_MouseUp", picture, click);
+				Ui.Call(editor, "Form_Editor_KeyDown", editor, new KeyEventArgs(Keys.Right));
+				Assert.Equal(left + 1, shape.Left);
+				CloseAll(editor);
+			});
+		}
 	}
 }
