@@ -243,6 +243,8 @@ namespace Welvanix.DisplayLink.UI.Editor
       if (dlc.ActiveGraphicsOutputs.Count == 0)
       {
         OpenConfigureTemplateLayouts();
+        // No layout was entered: the editor is closing.
+        if (dlc.ActiveGraphicsOutputs.Count == 0) return;
       }
 
       if (templateEditorOnlyMode)
@@ -968,6 +970,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 
     private void setDescriptionToolStripMenuItem_Click(object sender, EventArgs e)
     {
+      if (currentDocument == null) return;
       TextEntryDialog dlg = new TextEntryDialog("Set Description", "Enter Description: ", "");
       dlg.TextBox = currentDocument.Description;
       if (dlg.ShowDialog() == DialogResult.OK) currentDocument.Description = dlg.TextBox;
@@ -975,6 +978,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 
     private void setBackgroundColorToolStripMenuItem_Click(object sender, EventArgs e)
     {
+      if (currentDocument == null) return;
       System.Windows.Forms.ColorDialog dlg = new ColorDialog();
       dlg.AnyColor = true;
       dlg.FullOpen = true;
@@ -1008,32 +1012,32 @@ namespace Welvanix.DisplayLink.UI.Editor
 
     private void makeTransparentToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      currentDocument.BackgroundColor = Color.Transparent;
+      if (currentDocument != null) currentDocument.BackgroundColor = Color.Transparent;
     }
 
     private void undoToolStripButton_Click(object sender, EventArgs e)
     {
-      currentDocument.Undo();
+      if (currentDocument != null) currentDocument.Undo();
     }
 
     private void redoToolStripButton_Click(object sender, EventArgs e)
     {
-      currentDocument.Redo();
+      if (currentDocument != null) currentDocument.Redo();
     }
 
     private void undoToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      currentDocument.Undo();
+      if (currentDocument != null) currentDocument.Undo();
     }
 
     private void redoToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      currentDocument.Redo();
+      if (currentDocument != null) currentDocument.Redo();
     }
 
     private void clearBackgroundImageToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      currentDocument.TemplateBackgroundImage = null;
+      if (currentDocument != null) currentDocument.TemplateBackgroundImage = null;
     }
 
     private void toolStripMenuItem2_DropDownOpening(object sender, EventArgs e)
@@ -1048,7 +1052,7 @@ namespace Welvanix.DisplayLink.UI.Editor
       dlg.Filter = "Image Files (*.BMP;*.JPG;*.JPEG;*.GIF;*.PNG)|*.BMP;*.JPG;*.JPEG;*.GIF;*.PNG|All files (*.*)|*.*";
       dlg.Multiselect = false;
       dlg.RestoreDirectory = true;
-      if (dlg.ShowDialog() == DialogResult.OK)
+      if (dlg.ShowDialog() == DialogResult.OK && currentDocument != null)
       {
         currentDocument.TemplateBackgroundImage = (Bitmap) ImageFast.FromFile(dlg.FileName);
       }
@@ -1116,7 +1120,8 @@ namespace Welvanix.DisplayLink.UI.Editor
       }
       else if (dlg.DialogResult == DialogResult.Abort)
       {
-        Close();
+        // Closed once the message loop runs again, as Mono cannot close a form from its Load.
+        BeginInvoke(new Action(Close));
       }
     }
 

@@ -1925,6 +1925,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 
         public void SelectAll()
         {
+            focusedItems.Clear();
             foreach (var item in tpl.Items)
             {
                 focusedItems.Add(item);

@@ -145,5 +145,22 @@ namespace TemplateEditor.Tests
 				CloseAll(editor);
 			});
 		}
+
+		[Fact]
+		public void TemplateActionsWithNoTemplateOpenDoNothing()
+		{
+			Ui.Run(() =>
+			{
+				Form_Editor editor = Ui.StartEditor();
+				Assert.Null(Current(editor));
+				foreach (string handler in new[] { "setDescriptionToolStripMenuItem_Click", "setBackgroundColorToolStripMenuItem_Click",
+					"makeTransparentToolStripMenuItem_Click", "clearBackgroundImageToolStripMenuItem_Click", "undoToolStripButton_Click",
+					"redoToolStripButton_Click", "undoToolStripMenuItem_Click", "redoToolStripMenuItem_Click" })
+				{
+					Ui.Call(editor, handler, null, EventArgs.Empty);
+				}
+				editor.Close();
+			});
+		}
 	}
 }

@@ -321,7 +321,8 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 
 		/// <summary>
 		/// The topmost item at a point of the frame. An item counts as hit up to 2 frame pixels
-		/// outside its box, so edges (and lines with no height) can be grabbed.
+		/// either side of its edges (the zones where the editor resizes it), so edges (and lines
+		/// with no height) can be grabbed.
 		/// </summary>
 		/// <param name="p">Point in frame (zoomed) pixels.</param>
 		/// <returns>The item, or null.</returns>
@@ -334,8 +335,7 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 				{
 					continue;
 				}
-				Rectangle hitBox = new Rectangle(item.Left * zoomFactor, item.Top * zoomFactor, item.Width * zoomFactor, item.Height * zoomFactor);
-				hitBox.Inflate(2, 2);
+				Rectangle hitBox = new Rectangle(item.Left * zoomFactor - 2, item.Top * zoomFactor - 2, item.Width * zoomFactor + 5, item.Height * zoomFactor + 5);
 				if (hitBox.Contains(p))
 				{
 					return item;
