@@ -39,6 +39,19 @@ namespace Welvanix.DisplayLink.UI.Editor
 			InitializeComponent();
 		}
 
+		private void buttonOK_Click(object sender, System.EventArgs e)
+		{
+			// Under Mono a number box whose text was last set to the same text ignores the first
+			// edit typed in it and keeps its old value, so each box takes its text here.
+			foreach (NumericUpDown box in new[] { numHowMany, numStarting, numPixBetween })
+			{
+				if (decimal.TryParse(box.Text, out decimal typed))
+				{
+					box.Value = System.Math.Max(box.Minimum, System.Math.Min(box.Maximum, typed));
+				}
+			}
+		}
+
 		private void InitializeComponent()
 		{
 			this.labelStarting = new Label();
@@ -131,6 +144,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 			this.buttonOK.Size = new System.Drawing.Size(75, 23);
 			this.buttonOK.TabIndex = 5;
 			this.buttonOK.Text = "OK";
+			this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
 			//
 			// buttonCancel
 			//

@@ -101,8 +101,9 @@ namespace TemplateEditor.Tests
 			{
 				Ui.Answer<FormMultipleModules>(d =>
 				{
-					d.numHowMany.Value = 3;
-					d.numPixBetween.Value = 2;
+					// Typed into the boxes, as a user does.
+					d.numHowMany.Text = "3";
+					d.numPixBetween.Text = "2";
 					d.horizontalRadio.Checked = across;
 					Ui.Click(d, "OK");
 				});
@@ -290,7 +291,7 @@ namespace TemplateEditor.Tests
 			{
 				using (Process xdotool = Process.Start(new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false }))
 				{
-					xdotool.WaitForExit();
+					Assert.True(xdotool.WaitForExit(5000), "xdotool " + arguments + " did not end");
 				}
 			}
 		}
