@@ -269,6 +269,11 @@ namespace TemplateEditor.Tests
 				Assert.False(Ui.Field<ToolStripButton>(editor, "redoToolStripButton").Enabled);
 				Ui.Call(editor, "redoToolStripButton_Click", null, EventArgs.Empty);
 				Assert.Equal("10,10,10,10 40,10,10,10 60,60,10,0", state());
+				// Undo puts the values back into the same items, so the selection still moves them.
+				ft.SelectAll();
+				Ui.Call(editor, "undoToolStripButton_Click", null, EventArgs.Empty);
+				Ui.Call(editor, "Form_Editor_KeyDown", editor, new KeyEventArgs(Keys.Right));
+				Assert.Equal("11,10,10,10 41,10,10,10", state());
 			});
 		}
 

@@ -433,7 +433,7 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 
 		/// <summary>
 		/// Puts back the items as they were at the last <see cref="SaveState"/>; the items they
-		/// replace are kept for <see cref="Redo"/>. The item objects are new copies.
+		/// replace are kept for <see cref="Redo"/>. The items keep their identity.
 		/// </summary>
 		public void Undo()
 		{
