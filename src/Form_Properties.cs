@@ -251,6 +251,27 @@ namespace Welvanix.DisplayLink.UI.Editor
 		}
 
 		/// <summary>
+		/// Leaves Alt+arrow keys to the editor's key handling, which moves the selected items.
+		/// Mono would move the focus to the next control with them.
+		/// </summary>
+		protected override bool ProcessDialogKey(Keys keyData)
+		{
+			switch (keyData & Keys.KeyCode)
+			{
+				case Keys.Left:
+				case Keys.Right:
+				case Keys.Up:
+				case Keys.Down:
+					if ((keyData & Keys.Alt) == Keys.Alt)
+					{
+						return false;
+					}
+					break;
+			}
+			return base.ProcessDialogKey(keyData);
+		}
+
+		/// <summary>
 		/// Clean up any resources being used.
 		/// </summary>
 		/// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>

@@ -162,5 +162,33 @@ namespace TemplateEditor.Tests
 				editor.Close();
 			});
 		}
+
+		[Fact]
+		public void AltArrowTypedInThePropertiesTextBoxMovesTheItems()
+		{
+			Ui.Run(() =>
+			{
+				Form_Editor editor = Ui.StartEditor();
+				editor.NewTemplate();
+				Form_Template template = Current(editor);
+				// Static Text is clicked in the Items window, then placed by a click in the template;
+				// the caret goes to the Properties window's text box.
+				TreeView tree = Ui.Find<TreeView>(Ui.Field<Form_Toolbox>(editor, "Toolbox"));
+				TreeNode node = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => ((ToolboxType)n.Tag).Code == "CORE_ST");
+				System.Drawing.Point onNode = tree.PointToScreen(new System.Drawing.Point(node.Bounds.X + 5, node.Bounds.Y + 5));
+				System.Drawing.Point onTemplate = Ui.Field<PictureBox>(template, "pictureBox1").PointToScreen(new System.Drawing.Point(60, 60));
+				Ui.Xdotool("mousemove " + onNode.X + " " + onNode.Y + " click 1");
+				Ui.Pump(30);
+				Ui.Xdotool("mousemove " + onTemplate.X + " " + onTemplate.Y + " click 1");
+				Ui.Pump(30);
+				TemplateItem text = Ui.Field<Template>(template, "tpl").Items.Single();
+				int left = text.Left;
+
+				Ui.Xdotool("key alt+Right Right");
+				Ui.Pump(30);
+				Assert.Equal(left + 1, text.Left);
+				CloseAll(editor);
+			});
+		}
 	}
 }

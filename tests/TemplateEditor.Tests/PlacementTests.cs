@@ -273,7 +273,7 @@ namespace TemplateEditor.Tests
 			public void Hold(string key, Keys modifier, Action body)
 			{
 				Point over = Editor.PointToScreen(new Point(100, 100));
-				Xdotool("mousemove " + over.X + " " + over.Y + " keydown " + key);
+				Ui.Xdotool("mousemove " + over.X + " " + over.Y + " keydown " + key);
 				try
 				{
 					Ui.Pump(30);
@@ -282,16 +282,8 @@ namespace TemplateEditor.Tests
 				}
 				finally
 				{
-					Xdotool("keyup " + key);
+					Ui.Xdotool("keyup " + key);
 					Ui.Pump(30);
-				}
-			}
-
-			private static void Xdotool(string arguments)
-			{
-				using (Process xdotool = Process.Start(new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false }))
-				{
-					Assert.True(xdotool.WaitForExit(5000), "xdotool " + arguments + " did not end");
 				}
 			}
 		}

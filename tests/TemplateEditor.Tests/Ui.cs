@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -108,6 +109,18 @@ namespace TemplateEditor.Tests
 				}
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// Sends real input to the X server, as a person would; the events reach the program on
+		/// the next <see cref="Pump"/>.
+		/// </summary>
+		public static void Xdotool(string arguments)
+		{
+			using (Process xdotool = Process.Start(new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false }))
+			{
+				Assert.True(xdotool.WaitForExit(5000), "xdotool " + arguments + " did not end");
+			}
 		}
 
 		/// <summary>
