@@ -489,15 +489,7 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 		/// <param name="items">Selected items; the first is the reference.</param>
 		public static void AlignObjectsLeft(List<TemplateItem> items)
 		{
-			if (items.Count == 0)
-			{
-				return;
-			}
-			TemplateItem first = items[0];
-			foreach (TemplateItem item in items.Where(item => !item.Locked))
-			{
-				item.Left = first.Left;
-			}
+			FollowFirst(items, (first, item) => item.Left = first.Left);
 		}
 
 		/// <summary>
@@ -506,15 +498,7 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 		/// <param name="items">Selected items; the first is the reference.</param>
 		public static void AlignObjectsRight(List<TemplateItem> items)
 		{
-			if (items.Count == 0)
-			{
-				return;
-			}
-			TemplateItem first = items[0];
-			foreach (TemplateItem item in items.Where(item => !item.Locked))
-			{
-				item.Left = first.Left + first.Width - item.Width;
-			}
+			FollowFirst(items, (first, item) => item.Left = first.Left + first.Width - item.Width);
 		}
 
 		/// <summary>
@@ -523,15 +507,7 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 		/// <param name="items">Selected items; the first is the reference.</param>
 		public static void AlignObjectsCenter(List<TemplateItem> items)
 		{
-			if (items.Count == 0)
-			{
-				return;
-			}
-			TemplateItem first = items[0];
-			foreach (TemplateItem item in items.Where(item => !item.Locked))
-			{
-				item.Left = first.Left + (first.Width - item.Width) / 2;
-			}
+			FollowFirst(items, (first, item) => item.Left = first.Left + (first.Width - item.Width) / 2);
 		}
 
 		/// <summary>
@@ -540,15 +516,7 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 		/// <param name="items">Selected items; the first is the reference.</param>
 		public static void AlignObjectsTop(List<TemplateItem> items)
 		{
-			if (items.Count == 0)
-			{
-				return;
-			}
-			TemplateItem first = items[0];
-			foreach (TemplateItem item in items.Where(item => !item.Locked))
-			{
-				item.Top = first.Top;
-			}
+			FollowFirst(items, (first, item) => item.Top = first.Top);
 		}
 
 		/// <summary>
@@ -557,15 +525,7 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 		/// <param name="items">Selected items; the first is the reference.</param>
 		public static void AlignObjectsBottom(List<TemplateItem> items)
 		{
-			if (items.Count == 0)
-			{
-				return;
-			}
-			TemplateItem first = items[0];
-			foreach (TemplateItem item in items.Where(item => !item.Locked))
-			{
-				item.Top = first.Top + first.Height - item.Height;
-			}
+			FollowFirst(items, (first, item) => item.Top = first.Top + first.Height - item.Height);
 		}
 
 		/// <summary>
@@ -574,15 +534,7 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 		/// <param name="items">Selected items; the first is the reference.</param>
 		public static void AlignObjectsMiddle(List<TemplateItem> items)
 		{
-			if (items.Count == 0)
-			{
-				return;
-			}
-			TemplateItem first = items[0];
-			foreach (TemplateItem item in items.Where(item => !item.Locked))
-			{
-				item.Top = first.Top + (first.Height - item.Height) / 2;
-			}
+			FollowFirst(items, (first, item) => item.Top = first.Top + (first.Height - item.Height) / 2);
 		}
 
 		/// <summary>
@@ -591,15 +543,7 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 		/// <param name="items">Selected items; the first is the reference.</param>
 		public static void MakeItemsSameWidth(List<TemplateItem> items)
 		{
-			if (items.Count == 0)
-			{
-				return;
-			}
-			TemplateItem first = items[0];
-			foreach (TemplateItem item in items.Where(item => !item.Locked))
-			{
-				item.Width = first.Width;
-			}
+			FollowFirst(items, (first, item) => item.Width = first.Width);
 		}
 
 		/// <summary>
@@ -608,15 +552,7 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 		/// <param name="items">Selected items; the first is the reference.</param>
 		public static void MakeItemsSameHeight(List<TemplateItem> items)
 		{
-			if (items.Count == 0)
-			{
-				return;
-			}
-			TemplateItem first = items[0];
-			foreach (TemplateItem item in items.Where(item => !item.Locked))
-			{
-				item.Height = first.Height;
-			}
+			FollowFirst(items, (first, item) => item.Height = first.Height);
 		}
 
 		/// <summary>
@@ -752,6 +688,25 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 		public static void VerticalSpacingRemove(List<TemplateItem> items)
 		{
 			RemoveSpacing(items, false);
+		}
+
+		/// <summary>
+		/// Applies a change to each unlocked item with the first selected item as reference; an
+		/// empty selection is left as it is.
+		/// </summary>
+		/// <param name="items">Selected items; the first is the reference.</param>
+		/// <param name="change">Change made to an item, given the first item and the item.</param>
+		private static void FollowFirst(List<TemplateItem> items, Action<TemplateItem, TemplateItem> change)
+		{
+			if (items.Count == 0)
+			{
+				return;
+			}
+			TemplateItem first = items[0];
+			foreach (TemplateItem item in items.Where(item => !item.Locked))
+			{
+				change(first, item);
+			}
 		}
 
 		/// <summary>
