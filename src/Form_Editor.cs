@@ -192,6 +192,13 @@ namespace Welvanix.DisplayLink.UI.Editor
       toolStripPanel1.Controls.Remove(toolStrip2);
       toolStripPanel1.Controls.Add(toolStrip2);
       toolStrip1.Location = new Point(3, 0);
+      // Mono's tool strip panel fills its rows in TabIndex order, and puts back a strip that it
+      // moves while widening it to its preferred width.
+      toolStrip1.TabIndex = 6;
+      foreach (ToolStrip toolStrip in new[] { toolStrip1, toolStrip2, groupFunctionsToolStrip })
+      {
+        toolStrip.Width = toolStrip.PreferredSize.Width;
+      }
     }
 
     private void SetToolStripStatusLabel1Text()
@@ -437,6 +444,8 @@ namespace Welvanix.DisplayLink.UI.Editor
       if (currentDocument != null)
       {
         currentDocument.PropertyChanged += CurrentDocumentOnPropertyChanged;
+        // Mono raises no Activated for a docked form, so the new document shows its selection here.
+        currentDocument.Form_Template_Activated(this, EventArgs.Empty);
 
         // update undo/redo ui
         undoToolStripButton.Enabled = currentDocument.CanUndo();

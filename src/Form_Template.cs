@@ -6,6 +6,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Text;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 using Welvanix.DisplayLink.CentralCore;
@@ -567,10 +568,10 @@ namespace Welvanix.DisplayLink.UI.Editor
                 pictureBox1.Width = tplWidth * zoomFactor;
                 pictureBox1.Height = tplHeight * zoomFactor;
 
-                // A picture box wider than the panel is pinned near the top-left corner and the
-                // panel scrolls. Otherwise it is centred. In a 496 by 411 panel, a 192 by 96 box
-                // sits at Left 152 and Top 157.
-                if (pictureBox1.Width > panel1.Width)
+                // A picture box wider or taller than the panel is pinned near the top-left corner
+                // and the panel scrolls. Otherwise it is centred. In a 496 by 411 panel, a 192 by 96
+                // box sits at Left 152 and Top 157.
+                if (pictureBox1.Width > panel1.Width || pictureBox1.Height > panel1.Height)
                 {
                     pictureBox1.Left = 10;
                     pictureBox1.Top = 10;
@@ -1374,6 +1375,23 @@ namespace Welvanix.DisplayLink.UI.Editor
             this.ZoomFactor = this.zoomFactor;
         }
 
+        /// <summary>
+        /// Leaves the arrow keys, with any modifiers, to the key handling that moves the selected
+        /// items. Mono would move the focus to the next control with them.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            switch (keyData & Keys.KeyCode)
+            {
+                case Keys.Left:
+                case Keys.Right:
+                case Keys.Up:
+                case Keys.Down:
+                    return false;
+            }
+            return base.ProcessDialogKey(keyData);
+        }
+
         internal void Form1_KeyDown(object sender, KeyEventArgs e)
         {
 			// While the properties window is the active content, keys other than Alt combinations
@@ -1573,8 +1591,9 @@ namespace Welvanix.DisplayLink.UI.Editor
                         lockToolStripMenuItem.Text = "Unlock";
 
                 }
-                // Paste is enabled only when the clipboard holds a list of template items.
-                if (Clipboard.GetDataObject().GetDataPresent(typeof(List<TemplateItem>)))
+                // Paste is enabled only when the clipboard holds a list of template items. Under Mono
+                // an empty clipboard gives no data object.
+                if (Clipboard.GetDataObject()?.GetDataPresent(typeof(List<TemplateItem>)) == true)
                     pasteToolStripMenuItem.Enabled = true;
                 else
                     pasteToolStripMenuItem.Enabled = false;
@@ -1881,7 +1900,7 @@ namespace Welvanix.DisplayLink.UI.Editor
             // After a cut, the first paste lands at the original position and later pastes step by
             // 5. After a copy, the first paste starts 5 pixels down and to the right.
             pasteOffset = 0;
-            Clipboard.SetDataObject(new DataObject(this.focusedItems), true);
+            CopySelectionToClipboard();
             // The clipboard receives every selected item, but only unlocked ones are removed from
             // the template.
             foreach (TemplateItem item in focusedItems)
@@ -1895,14 +1914,29 @@ namespace Welvanix.DisplayLink.UI.Editor
         public void CopyItems()
         {
             pasteOffset = 5;
-            Clipboard.SetDataObject(new DataObject(this.focusedItems), true);
+            CopySelectionToClipboard();
+        }
+
+        /// <summary>
+        /// Puts a copy of the selected items on the clipboard, as they are now. Under Mono the
+        /// clipboard would copy them only when they are pasted.
+        /// </summary>
+        private void CopySelectionToClipboard()
+        {
+            using (MemoryStream stream = new MemoryStream())
+            {
+                BinaryFormatter formatter = new BinaryFormatter();
+                formatter.Serialize(stream, focusedItems);
+                stream.Position = 0;
+                Clipboard.SetDataObject(new DataObject(formatter.Deserialize(stream)), true);
+            }
         }
 
         public void PasteItems()
         {
             tpl.SaveState();
             IDataObject data = Clipboard.GetDataObject();
-            if (data.GetDataPresent(typeof(List<TemplateItem>)))
+            if (data != null && data.GetDataPresent(typeof(List<TemplateItem>)))
             {
                 Modified = true;
                 List<TemplateItem> items = (List<TemplateItem>)data.GetData(typeof(List<TemplateItem>));
@@ -1931,12 +1965,14 @@ namespace Welvanix.DisplayLink.UI.Editor
                 focusedItems.Add(item);
             }
             this.DrawTemplate();
+            SelectedObjectsChanged(false);
         }
 
         public void SelectNone()
         {
             focusedItems.Clear();
             this.DrawTemplate();
+            SelectedObjectsChanged(false);
         }
 
         public void LockUnlockItems()
@@ -2157,7 +2193,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 
         #endregion
 
-        private void Form_Template_Activated(object sender, EventArgs e)
+        internal void Form_Template_Activated(object sender, EventArgs e)
         {
             SelectedObjectsChanged(false);
         }

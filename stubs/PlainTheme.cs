@@ -1,7 +1,8 @@
 // Stand-in for a DockPanelSuite theme package. DockPanelSuite 3.1.1 shows nothing until its dock
 // panel has a theme, and no theme package is served here, so this small theme of our own supplies
-// the parts the panel asks for: tab strips that draw the tabs with their text, captions for the
-// tool windows, splitters and a docking outline. Dragging windows to other docks is not supported.
+// the parts the panel asks for: tab strips that draw the tabs with their text and a close button
+// for the active document, captions for the tool windows, splitters and a docking outline.
+// Dragging windows to other docks is not supported.
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
@@ -66,7 +67,8 @@ namespace WeifenLuo.WinFormsUI.Docking
 		}
 
 		/// <summary>
-		/// Tabs of a pane: documents along the top, tool windows along the bottom.
+		/// Tabs of a pane: documents along the top, with a close button for the active document at
+		/// the right, and tool windows along the bottom.
 		/// </summary>
 		private class PlainPaneStrip : DockPaneStripBase
 		{
@@ -104,8 +106,41 @@ namespace WeifenLuo.WinFormsUI.Docking
 				DockPane.DockPanel.ResumeLayout(true, true);
 			}
 
+			/// <summary>
+			/// Bounds of the close button, or an empty rectangle when the pane shows none.
+			/// </summary>
+			private Rectangle CloseButtonBounds
+			{
+				get
+				{
+					IDockContent content = DockPane.ActiveContent;
+					if (Appearance != DockPane.AppearanceStyle.Document || content == null || !content.DockHandler.CloseButtonVisible)
+					{
+						return Rectangle.Empty;
+					}
+					return new Rectangle(Width - Height, 2, Height - 4, Height - 4);
+				}
+			}
+
+			/// <summary>
+			/// Closes the active document when its close button is clicked; the document may still
+			/// ask to save first.
+			/// </summary>
+			protected override void OnMouseUp(MouseEventArgs e)
+			{
+				base.OnMouseUp(e);
+				if (e.Button == MouseButtons.Left && CloseButtonBounds.Contains(e.Location))
+				{
+					DockPane.CloseActiveContent();
+				}
+			}
+
 			protected override int HitTest(Point point)
 			{
+				if (CloseButtonBounds.Contains(point))
+				{
+					return -1;
+				}
 				for (int i = 0; i < Tabs.Count; i++)
 				{
 					if (GetTabBounds(Tabs[i]).Contains(point))
@@ -156,6 +191,14 @@ namespace WeifenLuo.WinFormsUI.Docking
 					e.Graphics.DrawRectangle(SystemPens.ControlDark, bounds);
 					TextRenderer.DrawText(e.Graphics, tab.Content.DockHandler.TabText, Font, bounds, tabGradient.TextColor,
 						TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
+				}
+				Rectangle close = CloseButtonBounds;
+				if (!close.IsEmpty)
+				{
+					e.Graphics.DrawRectangle(SystemPens.ControlDark, close);
+					close.Inflate(-4, -4);
+					e.Graphics.DrawLine(SystemPens.ControlText, close.Left, close.Top, close.Right, close.Bottom);
+					e.Graphics.DrawLine(SystemPens.ControlText, close.Left, close.Bottom, close.Right, close.Top);
 				}
 			}
 		}
