@@ -183,6 +183,7 @@ namespace Welvanix.DisplayLink.UI.Editor
             int height = e.Bounds.Bottom - e.Bounds.Top;
             SolidBrush bgbrush = new SolidBrush((sender as ListBox).BackColor);
             g.FillRectangle(bgbrush, e.Bounds);
+            bgbrush.Dispose();
 
             if (e.Index >= 0 & e.Index < (sender as ListBox).Items.Count)
             {
@@ -196,6 +197,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                 // starts at x+23.
                 g.FillRectangle(cb, e.Bounds.Left + 2, e.Bounds.Top + 2, height + 8, height - 4);
                 g.DrawRectangle(Pens.Black, e.Bounds.Left + 2, e.Bounds.Top + 2, height + 8, height - 4);
+                cb.Dispose();
                 SolidBrush textbrush;
                 if ((e.State & DrawItemState.Focus) == DrawItemState.Focus)
                 {
@@ -210,6 +212,10 @@ namespace Welvanix.DisplayLink.UI.Editor
                 if (e.Index >= 0)
                 {
                     g.DrawString(text, Font, textbrush, e.Bounds.Left + height + 10, e.Bounds.Top);
+                }
+                if ((e.State & DrawItemState.Focus) != DrawItemState.Focus)
+                {
+                    textbrush.Dispose();
                 }
             }
             else
@@ -268,6 +274,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                 Color = colorDialog.Color;
                 Close();
             }
+            colorDialog.Dispose();
         }
 
         private void listBox2_DrawItem(object sender, DrawItemEventArgs e)
@@ -276,6 +283,7 @@ namespace Welvanix.DisplayLink.UI.Editor
             int height = e.Bounds.Bottom - e.Bounds.Top;
             SolidBrush bgbrush = new SolidBrush((sender as ListBox).BackColor);
             g.FillRectangle(bgbrush, e.Bounds);
+            bgbrush.Dispose();
 
             if (e.Index >= 0 & e.Index < (sender as ListBox).Items.Count)
             {
@@ -286,6 +294,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                 SolidBrush cb = new SolidBrush((Color)(sender as ListBox).Items[e.Index]);
                 g.FillRectangle(cb, e.Bounds.Left + 2, e.Bounds.Top + 2, height + 8, height - 4);
                 g.DrawRectangle(Pens.Black, e.Bounds.Left + 2, e.Bounds.Top + 2, height + 8, height - 4);
+                cb.Dispose();
                 SolidBrush textbrush;
                 if ((e.State & DrawItemState.Focus) == DrawItemState.Focus)
                 {
@@ -313,6 +322,10 @@ namespace Welvanix.DisplayLink.UI.Editor
                 {
                     g.DrawString(text, Font, textbrush, e.Bounds.Left + height + 10, e.Bounds.Top);
                 }
+                if ((e.State & DrawItemState.Focus) != DrawItemState.Focus)
+                {
+                    textbrush.Dispose();
+                }
             }
             else
             {
@@ -324,6 +337,12 @@ namespace Welvanix.DisplayLink.UI.Editor
         private void vScrollBar2_ValueChanged(object sender, EventArgs e)
         {
             LabelGreenValue.Text = (255 - VScrollBarGreen.Value).ToString();
+            // The Color setter moves the slider to the channel it has just stored, and that keeps
+            // the color it was given. Only a move by the user gives a new channel value.
+            if (greenValue == 255 - VScrollBarGreen.Value)
+            {
+                return;
+            }
             greenValue = (byte)(255 - VScrollBarGreen.Value);
             PanelSwatch.BackColor = Color.FromArgb(redValue, greenValue, blueValue);
             // This re-enters the Color setter, which masks the channels again for the current
@@ -335,6 +354,11 @@ namespace Welvanix.DisplayLink.UI.Editor
         private void vScrollBar1_ValueChanged(object sender, EventArgs e)
         {
             LabelRedValue.Text = (255 - VScrollBarRed.Value).ToString();
+            // As in the green handler, a move made by the Color setter keeps its color.
+            if (redValue == 255 - VScrollBarRed.Value)
+            {
+                return;
+            }
             redValue = (byte)(255 - VScrollBarRed.Value);
             PanelSwatch.BackColor = Color.FromArgb(redValue, greenValue, blueValue);
             // Same re-entry as the green handler. The setter rewrites the slider values it was

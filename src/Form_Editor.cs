@@ -333,8 +333,14 @@ namespace Welvanix.DisplayLink.UI.Editor
                  }
           };
           dlg.Start();
-          Close();
+          // The download was started by the update check in the background, so it ends on
+          // another thread, and the editor is closed on its own.
+          Invoke(new Action(Close));
         }
+      }
+      else
+      {
+        MessageBox.Show("The new version could not be downloaded." + Environment.NewLine + Environment.NewLine + e.Error.Message, "Download failed");
       }
     }
 
@@ -521,7 +527,7 @@ namespace Welvanix.DisplayLink.UI.Editor
     {
       foreach (IDockContent content in dockPanel1.Documents)
       {
-        if (content.DockHandler.TabText.Contains(text)) return content;
+        if ((content as Form_Template)?.Filename == text) return content;
       }
       return null;
     }
@@ -530,7 +536,7 @@ namespace Welvanix.DisplayLink.UI.Editor
     {
       string filename = Path.GetFileName(templateFilename);
 
-      IDockContent doc = FindDocument(filename);
+      IDockContent doc = FindDocument(templateFilename);
       if (doc != null)
       {
         doc.DockHandler.Show();
@@ -841,6 +847,7 @@ namespace Welvanix.DisplayLink.UI.Editor
       if (currentDocument != null)
       {
         currentDocument.DrawTemplate();
+        currentDocument.Modified = true;
         Properties.UsedColors = currentDocument.UsedColors;
       }
     }

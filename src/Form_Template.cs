@@ -287,6 +287,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 			set
 			{
 				tpl.Description = value;
+				Modified = true;
 			}
 		}
 
@@ -304,6 +305,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 			{
 				this.tpl.BackgroundGraphic = value;
 				this.DrawTemplate();
+				Modified = true;
 			}
 		}
 
@@ -320,6 +322,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 			{
 				this.tpl.Background = value;
 				this.DrawTemplate();
+				Modified = true;
 			}
 		}
 
@@ -403,13 +406,13 @@ namespace Welvanix.DisplayLink.UI.Editor
 		protected override void OnMouseWheel(MouseEventArgs e)
         {
             base.OnMouseWheel(e);
-            wheelPos += e.Delta;
             if (Control.ModifierKeys == Keys.Control)
             {
-                // Each 120 units of wheel delta is one zoom step, and a partial delta stays in
-                // wheelPos until enough adds up. Rolling the wheel away from the user lowers the
-                // zoom and rolling it toward the user raises it. For example, a delta of 240 drops
-                // the zoom by 2.
+                // Each 120 units of wheel delta turned with Control held is one zoom step, and a
+                // partial delta stays in wheelPos until enough adds up. Rolling the wheel away from
+                // the user lowers the zoom and rolling it toward the user raises it. For example, a
+                // delta of 240 drops the zoom by 2.
+                wheelPos += e.Delta;
                 while (wheelPos >= 120)
                 {
                     ZoomFactor--;
@@ -455,12 +458,14 @@ namespace Welvanix.DisplayLink.UI.Editor
                 using (StreamReader reader = File.OpenText(filename))
                 {
                     string firstLine = reader.ReadLine();
-                    if (firstLine.Trim() == "Text")
+                    if (firstLine?.Trim() == "Text")
                     {
                         MessageBox.Show(this, "Invalid template file.\n\nDisplayLink 3 templates are not supported.");
                         return false;
                     }
                 }
+                MessageBox.Show(this, "Invalid template file.");
+                return false;
             }
             catch (FileLoadException)
             {
@@ -1275,7 +1280,8 @@ namespace Welvanix.DisplayLink.UI.Editor
                             }
                            
                             // While the HDC is held, the Graphics object cannot be used. The
-                            // finally block gives it back even if a GDI call throws.
+                            // finally block gives it back and deletes the font even if a GDI call
+                            // throws.
                             IntPtr hdc = graphics.GetHdc();
                             try
                             {
@@ -1317,6 +1323,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                             finally
                             {
                                 graphics.ReleaseHdc(hdc);
+                                GDINativeMethods.DeleteObject(hFont);
                             }
                         }
 
@@ -1417,6 +1424,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                         }
                     }
                     this.DrawTemplate();
+                    Modified = true;
                     SelectedObjectsChanged(true);
                     e.Handled = true;
                     break;
@@ -1431,6 +1439,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                         }
                     }
                     this.DrawTemplate();
+                    Modified = true;
                     SelectedObjectsChanged(true);
                     e.Handled = true;
                     break;
@@ -1445,6 +1454,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                         }
                     }
                     this.DrawTemplate();
+                    Modified = true;
                     SelectedObjectsChanged(true);
                     e.Handled = true;
                     break;
@@ -1459,6 +1469,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                         }
                     }
                     this.DrawTemplate();
+                    Modified = true;
                     SelectedObjectsChanged(true);
                     e.Handled = true;
                     break;
@@ -1477,6 +1488,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                     focusedItems.Clear();
                     SelectedObjectsChanged(true);
                     this.DrawTemplate();
+                    Modified = true;
                     e.Handled = true;
                     break;
                 default:

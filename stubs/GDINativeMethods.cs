@@ -131,6 +131,18 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 		}
 
 		/// <summary>
+		/// Deletes a font handle made by <see cref="CreateFont"/>.
+		/// </summary>
+		/// <returns>True when the handle was a font.</returns>
+		public static bool DeleteObject(IntPtr hObject)
+		{
+			lock (tableLock)
+			{
+				return fonts.Remove(hObject);
+			}
+		}
+
+		/// <summary>
 		/// Does nothing; System.Drawing has no graphics modes.
 		/// </summary>
 		/// <returns>1, the Win32 compatible mode, as the mode before.</returns>

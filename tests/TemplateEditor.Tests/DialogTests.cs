@@ -1,9 +1,11 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -190,6 +192,7 @@ namespace TemplateEditor.Tests
 				Ui.Answer<TextEntryDialog>(d => { d.TextBox = "Pool scoreboard"; Ui.Click(d, "OK"); });
 				Ui.Call(editor, "setDescriptionToolStripMenuItem_Click", null, EventArgs.Empty);
 				Assert.Equal("Pool scoreboard", Current(editor).Description);
+				Assert.True(Current(editor).Modified);
 
 				string shown = null;
 				Ui.Answer<TextEntryDialog>(d => { shown = d.TextBox; d.TextBox = "other"; Ui.Click(d, "Cancel"); });
@@ -223,6 +226,7 @@ namespace TemplateEditor.Tests
 				Ui.Call(editor, "setBackgroundImageToolStripMenuItem_Click", null, EventArgs.Empty);
 
 				Assert.Equal(Color.Lime.ToArgb(), Current(editor).TemplateBackgroundImage.GetPixel(1, 1).ToArgb());
+				Assert.True(Current(editor).Modified);
 				File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
 				File.Delete(file);
 				Current(editor).ForceClose();
@@ -247,6 +251,27 @@ namespace TemplateEditor.Tests
 
 				bool shown = false;
 				Ui.Answer<Form_LinkDialog>(d => { shown = true; Ui.Click(d, "OK"); });
+				editor.OpenTemplate(file);
+				Assert.True(shown);
+				Assert.Null(Current(editor));
+				File.Delete(file);
+				editor.Close();
+			});
+		}
+
+		[Theory]
+		[InlineData("not a template\n")]
+		[InlineData("")]
+		public void UnreadableFileIsRefusedWithAMessage(string content)
+		{
+			Ui.Run(() =>
+			{
+				Form_Editor editor = Ui.StartEditor();
+				string file = Path.Combine(Path.GetTempPath(), "te-unreadable.tpl");
+				File.WriteAllText(file, content);
+
+				bool shown = false;
+				Ui.Answer(f => f.GetType().Name.Contains("MessageBox"), f => { shown = true; Ui.Click(f, "OK"); });
 				editor.OpenTemplate(file);
 				Assert.True(shown);
 				Assert.Null(Current(editor));
@@ -347,6 +372,37 @@ namespace TemplateEditor.Tests
 				Environment.SetEnvironmentVariable("TEMPLATEEDITOR_UPDATE_SERVER", null);
 				listener.Close();
 			}
+		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void FinishedUpdateDownloadClosesTheEditorOnItsThreadToInstallOrReportsTheFailure(bool downloaded)
+		{
+			Ui.Run(() =>
+			{
+				Form_Editor editor = Ui.StartEditor();
+				typeof(Form_Editor).GetField("_fileSaveLocation", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(editor, "/bin/true");
+				int closedOn = 0;
+				string asked = null;
+				editor.FormClosing += (sender, e) => closedOn = Thread.CurrentThread.ManagedThreadId;
+				// The download ends on another thread, as after the update check in the background;
+				// its message box is answered there.
+				var download = new Thread(() =>
+				{
+					Ui.Answer(f => f.GetType().Name.Contains("MessageBox"), f => { asked = f.Text; Ui.Click(f, downloaded ? "Yes" : "OK"); });
+					Ui.Call(editor, "_webClient_DownloadFileCompleted", null, new AsyncCompletedEventArgs(downloaded ? null : new WebException("(404) Not Found"), false, null));
+				});
+				download.SetApartmentState(ApartmentState.STA);
+				download.Start();
+				while (download.IsAlive)
+				{
+					Ui.Pump(1);
+				}
+				Assert.Equal(downloaded ? "Install now?" : "Download failed", asked);
+				Assert.Equal(downloaded ? Thread.CurrentThread.ManagedThreadId : 0, closedOn);
+				editor.Dispose();
+			});
 		}
 	}
 }

@@ -278,8 +278,32 @@ namespace TemplateEditor.Tests
 				System.Drawing.Point start = new System.Drawing.Point(shape.Left, shape.Top);
 				RunInLoop(editor,
 					() => Click(Ui.Field<PictureBox>(template, "pictureBox1"), (shape.Left + 3) * template.ZoomFactor, (shape.Top + 3) * template.ZoomFactor),
-					() => Ui.Xdotool("key Right shift+Down"),
-					() => Assert.Equal(new System.Drawing.Point(start.X + 1, start.Y + 1), new System.Drawing.Point(shape.Left, shape.Top)));
+					() => { template.Modified = false; Ui.Xdotool("key Right shift+Down"); },
+					() => Assert.Equal(new System.Drawing.Point(start.X + 1, start.Y + 1), new System.Drawing.Point(shape.Left, shape.Top)),
+					// The moves and the deletion are changes to save.
+					() => { Assert.True(template.Modified); template.Modified = false; Ui.Xdotool("key Delete"); },
+					() => Assert.True(template.Modified && Ui.Field<Template>(template, "tpl").Items.Count == 0));
+			});
+		}
+
+		[Fact]
+		public void ControlWheelZoomsOneStepANotchWhateverTheWheelDidBefore()
+		{
+			Ui.Run(() =>
+			{
+				Form_Editor editor = Ui.StartEditor();
+				editor.NewTemplate();
+				Form_Template template = Current(editor);
+				template.ZoomFactor = 3;
+				Click(Ui.Field<PictureBox>(template, "pictureBox1"), 5, 5);
+				// Three notches down without Control, then one up with it.
+				foreach (string input in new[] { "click --repeat 3 5", "keydown ctrl", "click 4", "keyup ctrl" })
+				{
+					Ui.Xdotool(input);
+					Ui.Pump(30);
+				}
+				Assert.Equal(2, template.ZoomFactor);
+				CloseAll(editor);
 			});
 		}
 

@@ -30,9 +30,11 @@ namespace TemplateEditor.Tests
 				var s = new Session();
 				s.Place(code);
 				object old = Value(s.Items[0], property);
+				s.Template.Modified = false;
 
 				s.Edit(property, value);
 				Assert.Equal(Parse(s.Items[0], property, value), Value(s.Items[0], property));
+				Assert.True(s.Template.Modified);
 
 				s.Undo();
 				Assert.Equal(old, Value(s.Items[0], property));
@@ -163,6 +165,24 @@ namespace TemplateEditor.Tests
 				Assert.Equal(redSlider, shownSlider);
 				Assert.Equal(((Color)Parse(s.Items[0], "FontColor", picked)).ToArgb(), ((TextTemplateItem)s.Items[0]).FontColor.ToArgb());
 				s.Close();
+			});
+		}
+
+		[Fact]
+		public void ColourPopupKeepsTheNamedOrTransparentColourItIsGiven()
+		{
+			Ui.Run(() =>
+			{
+				using (var popup = new ColorSelectionPopup())
+				{
+					popup.OutputColor = OutputColor.multi;
+					// Each colour moves the red or the green slider from where the one before left it.
+					foreach (Color color in new[] { Color.Lime, Color.Red, Color.Transparent })
+					{
+						popup.Color = color;
+						Assert.Equal(color, popup.Color);
+					}
+				}
 			});
 		}
 

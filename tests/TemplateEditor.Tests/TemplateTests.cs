@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
@@ -199,10 +201,14 @@ namespace TemplateEditor.Tests
 					f.horizontalRadio.Checked = true;
 					Ui.Click(f, "OK");
 				});
+				var fonts = (IDictionary)typeof(GDINativeMethods).GetField("fonts", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+				int fontsHeld = fonts.Count;
 				Place(ft, "SW_NM", 10, 70, "WELVANIX Aquatic Sports");
 				List<TemplateItem> names = Tpl(ft).Items.Skip(2).ToList();
 				Assert.Equal(3, names.Count);
 				Assert.Equal(new[] { names[0].Left + names[0].Width, names[1].Left + names[1].Width }, new[] { names[1].Left, names[2].Left });
+				// Each copy measured its text with a font handle of its own and gave it back.
+				Assert.Equal(fontsHeld, fonts.Count);
 			});
 		}
 
