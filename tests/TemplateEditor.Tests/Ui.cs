@@ -160,6 +160,10 @@ namespace TemplateEditor.Tests
 		{
 			PrepareCore();
 			var editor = new Form_Editor(new LicensingService(), true);
+			// Mono opens each new window further down and to the right; the editor is kept in the
+			// corner so that all of it is on the screen, however many windows opened before.
+			editor.StartPosition = FormStartPosition.Manual;
+			editor.Location = System.Drawing.Point.Empty;
 			editor.Show();
 			Pump();
 			return editor;
