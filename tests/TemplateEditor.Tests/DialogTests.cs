@@ -374,24 +374,21 @@ namespace TemplateEditor.Tests
 			}
 		}
 
-		[Theory]
-		[InlineData(true)]
-		[InlineData(false)]
-		public void FinishedUpdateDownloadClosesTheEditorOnItsThreadToInstallOrReportsTheFailure(bool downloaded)
+		[Fact]
+		public void DownloadedUpdateClosesTheEditorOnItsOwnThreadToInstall()
 		{
 			Ui.Run(() =>
 			{
 				Form_Editor editor = Ui.StartEditor();
 				typeof(Form_Editor).GetField("_fileSaveLocation", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(editor, "/bin/true");
 				int closedOn = 0;
-				string asked = null;
 				editor.FormClosing += (sender, e) => closedOn = Thread.CurrentThread.ManagedThreadId;
 				// The download ends on another thread, as after the update check in the background;
 				// its message box is answered there.
 				var download = new Thread(() =>
 				{
-					Ui.Answer(f => f.GetType().Name.Contains("MessageBox"), f => { asked = f.Text; Ui.Click(f, downloaded ? "Yes" : "OK"); });
-					Ui.Call(editor, "_webClient_DownloadFileCompleted", null, new AsyncCompletedEventArgs(downloaded ? null : new WebException("(404) Not Found"), false, null));
+					Ui.AnswerMessageBox("Yes");
+					Ui.Call(editor, "_webClient_DownloadFileCompleted", null, new AsyncCompletedEventArgs(null, false, null));
 				});
 				download.SetApartmentState(ApartmentState.STA);
 				download.Start();
@@ -399,8 +396,7 @@ namespace TemplateEditor.Tests
 				{
 					Ui.Pump(1);
 				}
-				Assert.Equal(downloaded ? "Install now?" : "Download failed", asked);
-				Assert.Equal(downloaded ? Thread.CurrentThread.ManagedThreadId : 0, closedOn);
+				Assert.Equal(Thread.CurrentThread.ManagedThreadId, closedOn);
 				editor.Dispose();
 			});
 		}

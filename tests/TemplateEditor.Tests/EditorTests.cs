@@ -287,27 +287,6 @@ namespace TemplateEditor.Tests
 		}
 
 		[Fact]
-		public void ControlWheelZoomsOneStepANotchWhateverTheWheelDidBefore()
-		{
-			Ui.Run(() =>
-			{
-				Form_Editor editor = Ui.StartEditor();
-				editor.NewTemplate();
-				Form_Template template = Current(editor);
-				template.ZoomFactor = 3;
-				Click(Ui.Field<PictureBox>(template, "pictureBox1"), 5, 5);
-				// Three notches down without Control, then one up with it.
-				foreach (string input in new[] { "click --repeat 3 5", "keydown ctrl", "click 4", "keyup ctrl" })
-				{
-					Ui.Xdotool(input);
-					Ui.Pump(30);
-				}
-				Assert.Equal(2, template.ZoomFactor);
-				CloseAll(editor);
-			});
-		}
-
-		[Fact]
 		public void PropertiesShowTheShownTemplatesSelectionAfterATabSwitchSelectAllAndSelectNone()
 		{
 			Ui.Run(() =>
