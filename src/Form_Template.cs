@@ -18,7 +18,6 @@ using FormDataItem = Welvanix.DisplayLink.Graphics.Templates.DataTextTemplateIte
 using FormGraphicItem = Welvanix.DisplayLink.Graphics.Templates.GraphicTemplateItem;
 using FormDataGraphicItem = Welvanix.DisplayLink.Graphics.Templates.DataGraphicTemplateItem;
 using FormDataShapesItem = Welvanix.DisplayLink.Graphics.Templates.DataShapeTemplateItem;
-using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using Welvanix.DisplayLink.Interfaces.DataInput;
 
@@ -217,13 +216,13 @@ namespace Welvanix.DisplayLink.UI.Editor
 				// The result is null when there is no template or no item list. Text items add
 				// their font, background and outline colors, and shape items add their background
 				// and outline colors.
-				var TextColors = tpl?.Items?.Where(item => item is TextTemplateItem).Select(x => ((TextTemplateItem)x).FontColor);
+				var textColors = tpl?.Items?.Where(item => item is TextTemplateItem).Select(x => ((TextTemplateItem)x).FontColor);
 				var fillColors = tpl?.Items?.Where(item => item is TextTemplateItem || item is FormShapesItem).Select(x => (x as TextTemplateItem) == null ? ((FormShapesItem)x).BackgroundColor : (x as TextTemplateItem).BackgroundColor);
 				var lineColors = tpl?.Items?.Where(item => item is TextTemplateItem || item is FormShapesItem).Select(x => (x as TextTemplateItem) == null ? ((FormShapesItem)x).OutlineColor : (x as TextTemplateItem).OutlineColor);
 
 				// Transparent is removed with Color's own equality, which also compares the color
 				// name. Duplicates are then removed by ARGB value alone through ColorComparer.
-				return TextColors?.Concat(fillColors).Concat(lineColors).Where(color => color != Color.Transparent).Distinct(new ColorComparer()).ToList();
+				return textColors?.Concat(fillColors).Concat(lineColors).Where(color => color != Color.Transparent).Distinct(new ColorComparer()).ToList();
 			}
 		}
 
@@ -395,10 +394,10 @@ namespace Welvanix.DisplayLink.UI.Editor
             // focusedItems do not change what they were given.
             if (OnSelectedObjectsChanged != null)
             {
-                SelectedObjectsChangedEventArgs ssf = new SelectedObjectsChangedEventArgs();
+                SelectedObjectsChangedEventArgs args = new SelectedObjectsChangedEventArgs();
 
-                ssf.SelectedObjects = focusedItems.ToArray();
-                OnSelectedObjectsChanged(this, ssf);
+                args.SelectedObjects = focusedItems.ToArray();
+                OnSelectedObjectsChanged(this, args);
             }
         }
 
@@ -551,17 +550,16 @@ namespace Welvanix.DisplayLink.UI.Editor
             }
             set
             {
-                // This keeps the zoom between 1 and 6, the same bound as MAX_ZOOM. An out-of-range
-                // value is clamped and returns at once, without resizing the picture box or
-                // redrawing.
+                // This keeps the zoom between 1 and MAX_ZOOM. An out-of-range value is clamped and
+                // returns at once, without resizing the picture box or redrawing.
                 if (value < 1)
                 {
                     zoomFactor = 1;
                     return;
                 }
-                else if (value > 6)
+                else if (value > MAX_ZOOM)
                 {
-                    zoomFactor = 6;
+                    zoomFactor = MAX_ZOOM;
                     return;
                 }
                 else
@@ -596,7 +594,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 		/// <summary>
 		/// Adds items to the template.
 		/// </summary>
-		/// <param name="itmType">Item to add</param>
+		/// <param name="item">Item to add</param>
 		/// <param name="pt">Location in template.</param>
 		internal void AddItemsFromClickOrDrag(ToolboxType item, Point pt)
         {
@@ -607,13 +605,13 @@ namespace Welvanix.DisplayLink.UI.Editor
             // Converts the picture box point to a template pixel by integer division by the zoom,
             // then adds 1. At zoom 3 a click at (31, 10) gives (11, 4). Every item below is placed
             // from this point.
-            Point drop = new Point(Convert.ToInt32(pt.X) / zoomFactor + 1, Convert.ToInt32(pt.Y) / zoomFactor + 1);
+            Point drop = new Point(pt.X / zoomFactor + 1, pt.Y / zoomFactor + 1);
             this.focusedItems.Clear();
 
             #region Control / shift key substitutions
 
-            // Control is tested before Shift, so Control+Shift uses the Control table. The
-            // replacement is looked up in the same application's available items. If the
+            // Control is tested before Shift, so with both held a code in the Control table takes
+            // it. The replacement is looked up in the same application's available items. If the
             // replacement code is not there, the original toolbox item is kept.
             if ((Control.ModifierKeys & Keys.Control) == Keys.Control && controlClickSubstitutions.ContainsKey(item.Code))
             {
@@ -732,7 +730,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                         // The shape kind comes from the toolbox entry's Module number, cast to
                         // TemplateShape. Rectangle, ellipse and rounded rectangle share this code
                         // and differ only by that number.
-                        item_R.Shape = (TemplateShape)Enum.ToObject(typeof(TemplateShape), (item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).Module);
+                        item_R.Shape = (TemplateShape)Enum.ToObject(typeof(TemplateShape), item.TemplateDataItem.Module);
 
                         tpl.Items.Add(item_R);
                         focusedItems.Add(item_R);
@@ -747,7 +745,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                         item_L.OutlineColor = lastShapeOutline;
                         item_L.BackgroundColor = lastShapeBackground;
                         item_L.Thickness = 1;
-                        item_L.Shape = (TemplateShape)Enum.ToObject(typeof(TemplateShape), (item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).Module);
+                        item_L.Shape = (TemplateShape)Enum.ToObject(typeof(TemplateShape), item.TemplateDataItem.Module);
 
                         tpl.Items.Add(item_L);
                         focusedItems.Add(item_L);
@@ -809,18 +807,18 @@ namespace Welvanix.DisplayLink.UI.Editor
             {
 				#region Data Items
 			
-                if ((item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).Format == Interfaces.DataInput.TemplateDataFormat.Graphic)
+                if (item.TemplateDataItem.Format == Interfaces.DataInput.TemplateDataFormat.Graphic)
                 {
                     //placing a graphic/flag.
                     int howManyDuplicates = 1;
                     int howManyDuplicates_currentX = drop.X;
                     int howManyDuplicates_currentY = drop.Y;
 
-                    int startingIndex = (item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).Module;//mainly used by welvanix aquatics 
+                    int startingIndex = item.TemplateDataItem.Module;//mainly used by welvanix aquatics 
                     int distanceBetween = 0;
                     bool horizontalOrVertical = false;// false is vert, true is hor
 
-                    if ((item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).CanBeDuplicated)
+                    if (item.TemplateDataItem.CanBeDuplicated)
                     {
                         FormMultipleModules popupWindow = new FormMultipleModules();
 
@@ -903,7 +901,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 
                     }
                 }
-                else if ((item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).Format == Interfaces.DataInput.TemplateDataFormat.Character)
+                else if (item.TemplateDataItem.Format == Interfaces.DataInput.TemplateDataFormat.Character)
                 {
                     //placing a CHARACTER item
                     CharacterTemplateItem item_C = new CharacterTemplateItem();
@@ -915,7 +913,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                     item_C.SourceClass = item.Application;
                     item_C.Code = item.Code;
 
-                    if ((item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem)?.Options is Interfaces.DataInput.ExtraDataOtpions cp)
+                    if (item.TemplateDataItem?.Options is Interfaces.DataInput.ExtraDataOtpions cp)
                     {
                         item_C.FontName = cp.TrueFontName;
                     }
@@ -932,14 +930,14 @@ namespace Welvanix.DisplayLink.UI.Editor
                     tpl.Items.Add(item_C);
                     focusedItems.Add(item_C);
                 }
-                else if ((item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).Format == Interfaces.DataInput.TemplateDataFormat.unitTicker)
+                else if (item.TemplateDataItem.Format == Interfaces.DataInput.TemplateDataFormat.unitTicker)
                 {
                     //placing a UNIT TICKER
                     FormDataItem item_UT = new FormDataItem();
 
                     item_UT.SourceClass = item.Application;
                     item_UT.Code = item.Code;
-                    item_UT.Index = (item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).Module;
+                    item_UT.Index = item.TemplateDataItem.Module;
                     item_UT.Left = drop.X;
                     item_UT.Top = drop.Y;
                     item_UT.Source = 1;
@@ -956,19 +954,19 @@ namespace Welvanix.DisplayLink.UI.Editor
                     tpl.Items.Add(item_UT);
                     focusedItems.Add(item_UT);
                 }
-                else if ((item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).Format == Interfaces.DataInput.TemplateDataFormat.drawingShape)
+                else if (item.TemplateDataItem.Format == Interfaces.DataInput.TemplateDataFormat.drawingShape)
                 {
                     // Data shapes of this format are placed only when they can be duplicated.
                     // Otherwise nothing is added, although the undo state and the modified flag
                     // were already set above.
-                    if ((item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).CanBeDuplicated)
+                    if (item.TemplateDataItem.CanBeDuplicated)
                     {
                         //placing a ARROW
                         int howManyDuplicates = 1;
                         int howManyDuplicates_currentX = drop.X;
                         int howManyDuplicates_currentY = drop.Y;
 
-                        int startingIndex = (item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).Module;
+                        int startingIndex = item.TemplateDataItem.Module;
                         int distanceBetween = 0;
                         bool horizontalOrVertical = false;// false is vert, true is hor
 
@@ -1020,7 +1018,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                             // This follows the same rule as data text items. With extra options
                             // the index stays fixed and RepeatOffset counts the copies. Without
                             // them each copy takes the next index.
-                            if ((item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).Options is Interfaces.DataInput.ExtraDataOtpions)
+                            if (item.TemplateDataItem.Options is Interfaces.DataInput.ExtraDataOtpions)
                             {
                                 // if it isnt clocks, 1-8 are keyboard modules. but crew is a data that needs the modules, so it doesnt work like that.
                                 item_CL.Index = startingIndex;
@@ -1052,7 +1050,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                         }
                     }
                 }
-                else if ((item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).Format == Interfaces.DataInput.TemplateDataFormat.drawingShapeSingle)
+                else if (item.TemplateDataItem.Format == Interfaces.DataInput.TemplateDataFormat.drawingShapeSingle)
                 {
                     //placing a single data shape
                     FormDataShapesItem item_DS = new FormDataShapesItem();
@@ -1068,7 +1066,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                     item_DS.Thickness = 1;
                     item_DS.SourceClass = item.Application;
                     item_DS.Source = 1;
-                    item_DS.Index = (item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).Module;
+                    item_DS.Index = item.TemplateDataItem.Module;
                     item_DS.RepeatOffset = 0;
                     item_DS.EditMode = true;
                     item_DS.Shape = TemplateShape.Arrow;
@@ -1084,13 +1082,13 @@ namespace Welvanix.DisplayLink.UI.Editor
                     int itemWidth = 0;
                     int howManyDuplicates_current_left = drop.X;
                     int howManyDuplicates_current_top = drop.Y;
-                    int startingIndex = (item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).Module;
+                    int startingIndex = item.TemplateDataItem.Module;
                     int distanceBetween = 0;
                     bool horizontalOrVertical = false;// false is vert, true is hor
 
                     
 
-                    if ((item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).CanBeDuplicated)
+                    if (item.TemplateDataItem.CanBeDuplicated)
                     {
                         FormMultipleModules popupWindow = new FormMultipleModules();
 
@@ -1117,7 +1115,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                         popupWindow.Dispose();
                     }
 
-                    Interfaces.DataInput.ExtraDataOtpions extraOptions = (item.TemplateDataItem as Interfaces.DataInput.TemplateDataItem).Options as Interfaces.DataInput.ExtraDataOtpions;
+                    Interfaces.DataInput.ExtraDataOtpions extraOptions = item.TemplateDataItem.Options as Interfaces.DataInput.ExtraDataOtpions;
 
                     for (int i = 0; i < howManyDuplicates; i++)
                     {
@@ -1353,14 +1351,11 @@ namespace Welvanix.DisplayLink.UI.Editor
         /// </summary>
         public void DrawTemplate()
         {
-            Stopwatch sw = new Stopwatch(); sw.Start();
             // Rendering uses the current selection and bounding-box flag. The rendered frame then
             // becomes the picture box image, and undo and redo listeners are refreshed.
             tpl.Render(focusedItems, drawWithBoundingBox, true);
 
-            Bitmap bmp = tpl.Frame;
-            pictureBox1.Image = bmp;
-            sw.Stop();
+            pictureBox1.Image = tpl.Frame;
 
             this.RaisePropertyChanged("UndoRedo");
         }
@@ -1520,10 +1515,10 @@ namespace Welvanix.DisplayLink.UI.Editor
                 {
                     if (toolbox.SelectedItem != null)
                     {
-                        var templateItem = toolbox.SelectedItem.Tag as ToolboxType;
+                        var item = toolbox.SelectedItem.Tag as ToolboxType;
 
                         ClickAndPlaceEnabled = false;
-                        AddItemsFromClickOrDrag(templateItem, e.Location);
+                        AddItemsFromClickOrDrag(item, e.Location);
                         this.pictureBox1.Cursor = Cursors.Default;
                     }
                     return;
@@ -1592,12 +1587,12 @@ namespace Welvanix.DisplayLink.UI.Editor
                     // The menu shows "Lock" when at least one selected item is unlocked, and
                     // "Unlock" only when all are locked. This is the same rule LockUnlockItems
                     // applies.
-                    bool locked = false;
+                    bool lockItems = false;
                     foreach (TemplateItem itm in focusedItems)
                         if (itm.Locked == false)
-                            locked = true;
+                            lockItems = true;
 
-                    if (locked)
+                    if (lockItems)
                         lockToolStripMenuItem.Text = "Lock";
                     else
                         lockToolStripMenuItem.Text = "Unlock";
@@ -1630,22 +1625,22 @@ namespace Welvanix.DisplayLink.UI.Editor
                     {
                         if (e.Y < selectionRectangleStart.Y)
                         {
-                            selectionRectangle = System.Drawing.Rectangle.FromLTRB(e.X, e.Y, (int)selectionRectangleStart.X, (int)selectionRectangleStart.Y);
+                            selectionRectangle = System.Drawing.Rectangle.FromLTRB(e.X, e.Y, selectionRectangleStart.X, selectionRectangleStart.Y);
                         }
                         else
                         {
-                            selectionRectangle = System.Drawing.Rectangle.FromLTRB(e.X, (int)selectionRectangleStart.Y, (int)selectionRectangleStart.X, e.Y);
+                            selectionRectangle = System.Drawing.Rectangle.FromLTRB(e.X, selectionRectangleStart.Y, selectionRectangleStart.X, e.Y);
                         }
                     }
                     else
                     {
                         if (e.Y < selectionRectangleStart.Y)
                         {
-                            selectionRectangle = System.Drawing.Rectangle.FromLTRB((int)selectionRectangleStart.X, e.Y, e.X, (int)selectionRectangleStart.Y);
+                            selectionRectangle = System.Drawing.Rectangle.FromLTRB(selectionRectangleStart.X, e.Y, e.X, selectionRectangleStart.Y);
                         }
                         else
                         {
-                            selectionRectangle = System.Drawing.Rectangle.FromLTRB((int)selectionRectangleStart.X, (int)selectionRectangleStart.Y, e.X, e.Y);
+                            selectionRectangle = System.Drawing.Rectangle.FromLTRB(selectionRectangleStart.X, selectionRectangleStart.Y, e.X, e.Y);
                         }
                     }
                     tpl.Selection = selectionRectangle;
@@ -1734,7 +1729,7 @@ namespace Welvanix.DisplayLink.UI.Editor
                     // pixel is carried into the next move event. At zoom 3, a 7-pixel drag moves
                     // items 2 template pixels and leaves 1 pixel to carry. C# integer division and
                     // % both keep the sign of the dividend, so a -7 drag moves -2 and carries -1.
-                    // The carry is updated on every move event, even when a resize step below was
+                    // The carry is updated on every move event, even when a resize step above was
                     // skipped by its positive-size guard.
                     mouseMoved.Width = (movement.Width + mouseMoved.Width) % zoomFactor;
                     mouseMoved.Height = (movement.Height + mouseMoved.Height) % zoomFactor;
