@@ -192,8 +192,9 @@ namespace Welvanix.DisplayLink.UI.Editor
       toolStripPanel1.Controls.Remove(toolStrip2);
       toolStripPanel1.Controls.Add(toolStrip2);
       toolStrip1.Location = new Point(3, 0);
-      // Mono's tool strip panel fills its rows in TabIndex order, and puts back a strip that it
-      // moves while widening it to its preferred width.
+      // Mono's tool strip panel fills its rows in TabIndex order, so toolStrip1 goes first. Each
+      // strip takes its preferred width before the first layout, which would else leave it where
+      // it first stood.
       toolStrip1.TabIndex = 6;
       foreach (ToolStrip toolStrip in new[] { toolStrip1, toolStrip2, groupFunctionsToolStrip })
       {
@@ -295,8 +296,7 @@ namespace Welvanix.DisplayLink.UI.Editor
       if (AutomaticUpdateCheck.GetLatestVersion(_productName) > _currentVersion)
       {
         // New Version Available
-        UpdateType updateType = UpdateType.Full;
-        _downloadString = AutomaticUpdateCheck.GetLatestDownload(_productName, updateType);
+        _downloadString = AutomaticUpdateCheck.GetLatestDownload(_productName, UpdateType.Full);
         if (MessageBox.Show("A new version of TemplateEditor is available." + Environment.NewLine + Environment.NewLine +
                     "Would you like to download new version now?", "Download now?", MessageBoxButtons.YesNo) == DialogResult.Yes)
         {
@@ -307,8 +307,7 @@ namespace Welvanix.DisplayLink.UI.Editor
           var dlg = new SaveFileDialog();
           dlg.InitialDirectory = GetDownloadsPath();
           var uri = new Uri(_downloadString);
-          var fn = Path.GetFileName(uri.LocalPath);
-          dlg.FileName = fn;
+          dlg.FileName = Path.GetFileName(uri.LocalPath);
 
           if ((DialogResult)Invoke(new Func<DialogResult>(() => dlg.ShowDialog(this))) == DialogResult.OK)
           {
@@ -325,16 +324,16 @@ namespace Welvanix.DisplayLink.UI.Editor
       {
         if (MessageBox.Show("Download Complete. Install new version now?", "Install now?", MessageBoxButtons.YesNo) == DialogResult.Yes)
         {
-          var dlg = new Process()
+          var process = new Process()
           {
             StartInfo =
                  {
                      FileName = _fileSaveLocation,
                  }
           };
-          dlg.Start();
-          // The download was started by the update check in the background, so it ends on
-          // another thread, and the editor is closed on its own.
+          process.Start();
+          // The download was started by the update check in the background, so this runs on
+          // another thread, and the editor is closed on its own thread.
           Invoke(new Action(Close));
         }
       }
@@ -686,7 +685,7 @@ namespace Welvanix.DisplayLink.UI.Editor
     {
       if (currentDocument != null)
       {
-        if (currentDocument.ZoomFactor == 6)
+        if (currentDocument.ZoomFactor == Form_Template.MAX_ZOOM)
         {
           zoomInToolStripButton.Enabled = false;
           zoomOutToolStripButton.Enabled = true;
@@ -702,9 +701,9 @@ namespace Welvanix.DisplayLink.UI.Editor
           zoomOutToolStripButton.Enabled = true;
         }
 
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < Form_Template.MAX_ZOOM; i++)
         {
-          if (Convert.ToInt32((zoomToolStripMenuItem.DropDownItems[i] as ToolStripMenuItem).Tag) == currentDocument.ZoomFactor)
+          if (Convert.ToInt32(zoomToolStripMenuItem.DropDownItems[i].Tag) == currentDocument.ZoomFactor)
             (zoomToolStripMenuItem.DropDownItems[i] as ToolStripMenuItem).Checked = true;
           else
             (zoomToolStripMenuItem.DropDownItems[i] as ToolStripMenuItem).Checked = false;
@@ -835,9 +834,9 @@ namespace Welvanix.DisplayLink.UI.Editor
 
     private bool UpdateLockButton()
     {
-      var allTItems = Properties?.SelectedObjects?.Where(o => o is TemplateItem).ToArray();
-      int numLocked = allTItems?.Count(o => ((TemplateItem)o).Locked) ?? 0;
-      int numUnlocked = (allTItems?.Count() ?? 0) - numLocked;
+      var templateItems = Properties?.SelectedObjects?.Where(o => o is TemplateItem).ToArray();
+      int numLocked = templateItems?.Count(o => ((TemplateItem)o).Locked) ?? 0;
+      int numUnlocked = (templateItems?.Count() ?? 0) - numLocked;
       lockToolStripButton.Text = numUnlocked > 0 ? "Lock" : "Unlock";
       return numLocked > 0;
     }
@@ -1150,7 +1149,7 @@ namespace Welvanix.DisplayLink.UI.Editor
     {
       try
       {
-        ProcessStartInfo Info = new ProcessStartInfo()
+        ProcessStartInfo startInfo = new ProcessStartInfo()
         {
           Arguments = "/C ping 127.0.0.1 -n  4 && " + "\"" + Assembly.GetEntryAssembly().Location + "\"",
           WindowStyle = ProcessWindowStyle.Hidden,
@@ -1158,7 +1157,7 @@ namespace Welvanix.DisplayLink.UI.Editor
           UseShellExecute = false,
           FileName = "cmd.exe"
         };
-        Process.Start(Info);
+        Process.Start(startInfo);
         Close();
       }
       catch (Exception exception)
