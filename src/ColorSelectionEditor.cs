@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Design;
-using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using Welvanix.DisplayLink.CentralCore;
 using Welvanix.DisplayLink.Interfaces.GraphicsOutput;
@@ -48,7 +47,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 			}
 
 			// Several selected items with different colours give no value.
-			Color oldColor = value is Color ? (Color)value : Color.Empty;
+			Color oldColor = value is Color color ? color : Color.Empty;
 			var outputs = DisplayLinkCore.GetDisplayLinkCore().ActiveGraphicsOutputs;
 
 			using (var popup = new ColorSelectionPopup())
@@ -81,9 +80,9 @@ namespace Welvanix.DisplayLink.UI.Editor
 		/// </summary>
 		public override void PaintValue(PaintValueEventArgs e)
 		{
-			if (e.Value is Color)
+			if (e.Value is Color color)
 			{
-				using (var brush = new SolidBrush((Color)e.Value))
+				using (var brush = new SolidBrush(color))
 				{
 					e.Graphics.FillRectangle(brush, e.Bounds);
 				}

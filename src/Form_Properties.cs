@@ -29,7 +29,7 @@ namespace Welvanix.DisplayLink.UI.Editor
 		// Set once the undo state of the current typing in the text box was saved.
 		private bool textEditStateSaved;
 		// Set once the undo state of the current grid edit was saved; a grid edit of several
-		// items sets each of them.
+		// items sets the value on each of them, and only the first saves the state.
 		private bool gridEditStateSaved;
 
 		/// <summary>

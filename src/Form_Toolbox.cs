@@ -91,9 +91,9 @@ namespace Welvanix.DisplayLink.UI.Editor
 		private void treeView1_ItemDrag(object sender, ItemDragEventArgs e)
 		{
 			// The template's picture box accepts a ToolboxType dropped as a copy.
-			if ((e.Item as TreeNode)?.Tag is ToolboxType item)
+			if (e.Item is TreeNode node && node.Tag is ToolboxType item)
 			{
-				treeView1.SelectedNode = (TreeNode)e.Item;
+				treeView1.SelectedNode = node;
 				DoDragDrop(item, DragDropEffects.Copy);
 			}
 		}

@@ -120,8 +120,7 @@ namespace Welvanix.DisplayLink.CentralCore
 		/// <returns>The item's default text</returns>
 		public string GetDataItemDefaultFromClass(string sourceClass, string code, int source, int index, int repeatOffset, object options)
 		{
-			TemplateDataItem item = FindItem(sourceClass, code);
-			return item == null ? null : item.Default;
+			return FindItem(sourceClass, code)?.Default;
 		}
 
 		/// <summary>
@@ -132,8 +131,7 @@ namespace Welvanix.DisplayLink.CentralCore
 		/// <returns>The item's format</returns>
 		public TemplateDataFormat? GetDataItemFormatFromClass(string sourceClass, string code)
 		{
-			TemplateDataItem item = FindItem(sourceClass, code);
-			return item == null ? (TemplateDataFormat?)null : item.Format;
+			return FindItem(sourceClass, code)?.Format;
 		}
 
 		/// <summary>

@@ -782,11 +782,11 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 
 			// Item i starts after the items before it and i of the equal gaps; the last item
 			// comes out where it already is.
-			int itemsBefore = Extent(first, horizontal);
+			int extentBefore = Extent(first, horizontal);
 			for (int i = 1; i < gaps; i++)
 			{
-				MoveTo(ordered[i], horizontal, start + itemsBefore + free * i / gaps);
-				itemsBefore += Extent(ordered[i], horizontal);
+				MoveTo(ordered[i], horizontal, start + extentBefore + free * i / gaps);
+				extentBefore += Extent(ordered[i], horizontal);
 			}
 		}
 
