@@ -88,17 +88,17 @@ namespace LanviTia.AutomaticUpdates
 
 		/// <summary>
 		/// Reads the download address of the latest version of a product from
-		/// {base}/{productName}/{t}.txt.
+		/// {base}/{productName}/{updateType}.txt.
 		/// </summary>
 		/// <param name="productName">Name of the product.</param>
-		/// <param name="t">Kind of update.</param>
+		/// <param name="updateType">Kind of update.</param>
 		/// <returns>The absolute download address.</returns>
 		/// <exception cref="InvalidOperationException">No update server is set.</exception>
 		/// <exception cref="WebException">The server did not give the file.</exception>
-		public static string GetLatestDownload(string productName, UpdateType t)
+		public static string GetLatestDownload(string productName, UpdateType updateType)
 		{
 			Uri baseUri = BaseUri();
-			return new Uri(baseUri, ReadText(new Uri(baseUri, productName + "/" + t + ".txt"))).AbsoluteUri;
+			return new Uri(baseUri, ReadText(new Uri(baseUri, productName + "/" + updateType + ".txt"))).AbsoluteUri;
 		}
 
 		/// <summary>

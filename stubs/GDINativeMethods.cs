@@ -2,7 +2,7 @@
 // library, and the handle Graphics.GetHdc() gives under Mono is not a Windows device context, so
 // these methods do the work with System.Drawing instead: a font handle is a key into a table of
 // font descriptions, a device context remembers the font selected into it, and DrawText with
-// DT_CALCRECT measures the text (on one line) with a Graphics of its own. Drawing is not done.
+// DT_CALCRECT measures the text (without wrapping) with a Graphics of its own. Drawing is not done.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
