@@ -231,7 +231,9 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 		/// <summary>
 		/// Box of text drawn at the origin: across both its advance width and the columns its
 		/// glyphs cover (found by drawing it, since under Mono the glyphs reach past the width
-		/// MeasureString gives), and as high as <see cref="MeasureText"/> says.
+		/// MeasureString gives), and as high as <see cref="MeasureText"/> says. Its top is the row
+		/// that goes at the top of the box: a glyph reaching below the font's cell (hinting can
+		/// round a descender down a row) lifts the text, as far as the rows above it leave room.
 		/// </summary>
 		private static Rectangle TextBounds(System.Drawing.Graphics g, string text, Font font)
 		{
@@ -245,6 +247,8 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 			{
 				int left = 0;
 				int right = (int)Math.Ceiling(g.MeasureString(text, font, PointF.Empty, format).Width);
+				int top = height;
+				int bottom = 0;
 				int margin = (int)Math.Ceiling(font.Size);
 				using (Bitmap scratch = new Bitmap(right + 2 * margin, height + 2 * margin))
 				{
@@ -263,10 +267,12 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 						{
 							left = Math.Min(left, i % scratch.Width - margin);
 							right = Math.Max(right, i % scratch.Width - margin + 1);
+							top = Math.Min(top, i / scratch.Width - margin);
+							bottom = Math.Max(bottom, i / scratch.Width - margin + 1);
 						}
 					}
 				}
-				return new Rectangle(left, 0, right - left, height);
+				return new Rectangle(left, Math.Max(0, Math.Min(bottom - height, top)), right - left, height);
 			}
 		}
 
@@ -295,7 +301,7 @@ namespace Welvanix.DisplayLink.Graphics.Templates
 			}
 			Rectangle bounds = TextBounds(g, text, font);
 			int x = layout.Left - bounds.Left;
-			int y = layout.Top;
+			int y = layout.Top - bounds.Top;
 			const ContentAlignment center = ContentAlignment.TopCenter | ContentAlignment.MiddleCenter | ContentAlignment.BottomCenter;
 			const ContentAlignment right = ContentAlignment.TopRight | ContentAlignment.MiddleRight | ContentAlignment.BottomRight;
 			const ContentAlignment middle = ContentAlignment.MiddleLeft | ContentAlignment.MiddleCenter | ContentAlignment.MiddleRight;
