@@ -193,7 +193,7 @@ namespace Welvanix.DisplayLink.UI.Editor
       toolStripPanel1.Controls.Add(toolStrip2);
       toolStrip1.Location = new Point(3, 0);
       // Mono's tool strip panel fills its rows in TabIndex order, so toolStrip1 goes first. Each
-      // strip takes its preferred width before the first layout, which would else leave it where
+      // strip takes its preferred width before the first layout, which otherwise leaves it where
       // it first stood.
       toolStrip1.TabIndex = 6;
       foreach (ToolStrip toolStrip in new[] { toolStrip1, toolStrip2, groupFunctionsToolStrip })
